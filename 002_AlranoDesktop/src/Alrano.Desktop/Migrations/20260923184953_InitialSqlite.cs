@@ -1,0 +1,10 @@
+using Microsoft.EntityFrameworkCore.Migrations;
+
+#nullable disable
+
+namespace Alrano.Desktop.Migrations
+{
+    public partial class InitialSqlite : Migration
+    {
+    }
+}

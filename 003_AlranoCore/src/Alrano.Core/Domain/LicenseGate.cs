@@ -1,0 +1,30 @@
+namespace Alrano.Core.Licensing;
+
+public interface ILicenseGate
+{
+    LicenseStatus Status { get; }
+
+    string WhyBlocked(int taxYear);
+}
+
+/// <summary>
+/// What a caller must do about the current license.
+///
+/// Valid means go ahead. Missing means the single grace year at the start.
+/// Everything else is a real problem worth surfacing cleanly.
+/// </summary>
+public enum LicenseState
+{
+    /// <summary>No license file was found. Allowed for the current tax year only.</summary>
+    Missing,
+
+    Valid,
+
+    Malformed,
+
+    NotSigned,
+
+    Expired,
+
+    UnsupportedVersion,
+}

@@ -1,0 +1,8 @@
+namespace Alrano.Core.Iris.Portal;
+
+internal enum NameColumns
+{
+    Both,
+    BusinessOnly,
+    PersonOnly,
+}

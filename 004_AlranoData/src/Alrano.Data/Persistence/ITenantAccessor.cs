@@ -1,0 +1,9 @@
+using System;
+
+namespace Alrano.Data
+{
+    public interface ITenantAccessor
+    {
+        Guid? OrganizationId { get; }
+    }
+}
