@@ -16,7 +16,7 @@ public class AuditEvent
 
     /// <summary>Snapshot of the login name.</summary>
     [MaxLength(256)]
-    public string UserEmail { get; set; }
+    public string? UserEmail { get; set; }
 
     public AuditAction Action { get; set; }
 

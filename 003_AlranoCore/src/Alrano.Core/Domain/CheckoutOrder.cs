@@ -116,7 +116,7 @@ public class CheckoutOrder
     public void RecordReinstatement(int quantity)
     {
         ClawedBackQuantity = Math.Clamp(ClawedBackQuantity - quantity, 0, Quantity);
-        Status = ClawedBackQuantity == 0 ? CheckoutStatus.Completed : CheckoutStatus.Disputed;
+        Status = ClawedBackQuantity == 0 ? CheckoutStatus.Paid : CheckoutStatus.Disputed;
     }
 
     /// <summary>

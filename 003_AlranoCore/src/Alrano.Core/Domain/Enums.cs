@@ -32,6 +32,9 @@ public enum BatchStatus
     Accepted = 3,
     PartiallyAccepted = 4,
     Rejected = 5,
+
+    /// <summary>Marked filed by the user after uploading the portal CSV.</summary>
+    Filed = 6,
 }
 
 public enum CorrectionType

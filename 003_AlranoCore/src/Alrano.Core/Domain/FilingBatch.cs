@@ -42,5 +42,5 @@ public class FilingBatch
     public ICollection<Transmission> Transmissions { get; set; } = new List<Transmission>();
 
     /// <summary>True while the records may still be edited (Draft/Validated), not yet on the wire.</summary>
-    public bool IsEditable => Status is BatchStatus.Draft or BatchStatus.Validated;
+    public bool IsEditable => Status is BatchStatus.Draft or BatchStatus.ReadyToFile;
 }

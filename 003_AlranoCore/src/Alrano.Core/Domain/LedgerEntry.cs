@@ -32,7 +32,7 @@ public class LedgerEntry
     public long AmountCents { get; set; }
 
     [MaxLength(3)]
-    public string Currency { get; set; }
+    public string? Currency { get; set; }
 
     /// <summary>Unique token so retries collapse instead of double-crediting.</summary>
     [Required]

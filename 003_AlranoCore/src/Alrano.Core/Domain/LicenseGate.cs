@@ -4,7 +4,8 @@ public interface ILicenseGate
 {
     LicenseStatus Status { get; }
 
-    string WhyBlocked(int taxYear);
+    /// <summary>Why the tax year cannot be filed under the current license; null when it can.</summary>
+    string? WhyBlocked(int taxYear);
 }
 
 /// <summary>

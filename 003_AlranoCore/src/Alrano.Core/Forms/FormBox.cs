@@ -1,11 +1,5 @@
 namespace Alrano.Core.Forms;
 
-public enum BoxKind
-{
-    Money,
-    Checkbox,
-}
-
 /// <summary>One cell of a form layout: a printed box number, its label, and the recipient's value.</summary>
 public record FormBox(string Number, string Label, string Value, BoxKind Kind = BoxKind.Money)
 {

@@ -14,7 +14,11 @@ public sealed record FormDeadlines(
     DateOnly? FileElectronically,
     DateOnly? FurnishToRecipient,
     bool Provisional = false,
-    string? Note = null);
+    string? Note = null)
+{
+    /// <summary>True when the IRS's copies have a due date to show.</summary>
+    public bool HasFilingDate => FileElectronically.HasValue;
+}
 
 public static class FormDueDates
 {

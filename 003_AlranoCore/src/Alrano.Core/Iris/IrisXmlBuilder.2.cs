@@ -200,6 +200,48 @@ public partial class IrisXmlBuilder
     private static bool IsForeign(string? countryCode) =>
         !string.IsNullOrWhiteSpace(countryCode) && !countryCode.Equals("US", StringComparison.OrdinalIgnoreCase);
 
+    /// <summary>
+    /// An address group: <c>USAddress</c> for a US address, otherwise <c>ForeignAddress</c>, which
+    /// carries the province (or, failing that, the state) and the country instead of a state and ZIP.
+    /// </summary>
+    private static XElement BuildAddress(string group, string? line1, string? line2, string? city, string? state,
+        string? postalCode, string? foreignProvince, string? countryCode)
+    {
+        var foreign = IsForeign(countryCode);
+        var address = new XElement(IrisElements.N(foreign ? "ForeignAddress" : "USAddress"),
+            new XElement(IrisElements.N("AddressLine1Txt"), Street(line1) ?? string.Empty));
+        AddIfPresent(address, "AddressLine2Txt", Street(line2));
+        address.Add(new XElement(IrisElements.N("CityNm"), City(city) ?? string.Empty));
+        if (foreign)
+        {
+            AddIfPresent(address, "ProvinceOrStateNm", Clean(foreignProvince ?? state, 17));
+            address.Add(new XElement(IrisElements.N("CountryCd"), countryCode!.Trim().ToUpperInvariant()));
+            AddIfPresent(address, "ForeignPostalCd", Clean(postalCode, 16));
+        }
+        else
+        {
+            address.Add(new XElement(IrisElements.N("StateAbbreviationCd"), state?.Trim().ToUpperInvariant() ?? string.Empty));
+            address.Add(new XElement(IrisElements.N("ZIPCd"), DigitsOnly(postalCode)));
+        }
+        return new XElement(IrisElements.N(group), address);
+    }
+
+    /// <summary>
+    /// One state block: the state, the payer's state number, the state tax withheld and, where the
+    /// form's state block has the column, the state income.
+    /// </summary>
+    private static XElement BuildStateGroup(StateTaxRecord state, FormType formType)
+    {
+        var stateTax = new XElement(IrisElements.N("StateTaxGrp"));
+        AddIfPresent(stateTax, "StateIdNum", Clean(state.PayerStateNumber, 20));
+        AddAmount(stateTax, "StateTaxWithheldAmt", state.StateTaxWithheld);
+        if (FormBoxLayout.HasStateIncomeBox(formType))
+            AddAmount(stateTax, "StateIncomeAmt", state.StateIncome);
+        return new XElement(IrisElements.N("StateLocalTaxGrp"),
+            new XElement(IrisElements.N("StateAbbreviationCd"), state.State.Trim().ToUpperInvariant()),
+            stateTax);
+    }
+
     // --- Box groups -------------------------------------------------------------------------------
     private static void AddNecBoxes(XElement detail, FormRecord record, int taxYear, bool zeros)
     {

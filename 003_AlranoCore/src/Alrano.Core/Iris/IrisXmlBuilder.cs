@@ -1,7 +1,6 @@
 using System.Xml.Linq;
 using Alrano.Core.Domain;
 using Alrano.Core.Forms;
-using Alrano.Core.Formulations;
 using Alrano.Core.Validation;
 
 namespace Alrano.Core.Iris;
@@ -177,7 +176,7 @@ public partial class IrisXmlBuilder
             new XElement(IrisElements.N("FormTypeCd"), FormTypeCode(submission.Batch.FormType)),
             new XElement(IrisElements.N("ParentFormTypeCd"), "1096"),
             new XElement(IrisElements.N("CFSFElectionInd"), IrisElements.Boolean(submission.Batch.CombinedFederalStateFiling)),
-            new XElement(IrisElements.N(""), submission.Batch.Records.Count),
+            new XElement(IrisElements.N("TotalReportedRcpntFormCnt"), submission.Batch.Records.Count),
             BuildFormTotals(submission.Batch));
     }
 }

@@ -12,6 +12,10 @@ public static class TinMatchEndpoints
     private const string TestHost = "https://api.alt.irs.gov";
     private const string Path = "/esrv/api/tinm/request";
 
-    public static string For(IrisEnvironment environment) =>
-        (environment == IrisEnvironment.Production ? ProductionHost : TestHost) + Path;
+    public static string For(IrisEnvironment environment) => environment switch
+    {
+        IrisEnvironment.Production => ProductionHost,
+        IrisEnvironment.Ats => TestHost,
+        _ => Iris.IrisEndpoints.Host(environment),
+    } + Path;
 }

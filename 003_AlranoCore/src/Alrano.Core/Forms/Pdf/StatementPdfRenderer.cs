@@ -138,7 +138,7 @@ public class StatementPdfRenderer
 
         y += 8;
         // Instructions for the tax form always ride on the furnished copy.
-        if (statement.Copy == FormCopy.RecipientCopyB)
+        if (statement.Copy == FormCopy.Recipient)
         {
             y = DrawWrapped(
                 gfx,
@@ -215,7 +215,7 @@ public class StatementPdfRenderer
 
         Caption(gfx, "RECIPIENT'S TIN", Margin + half + 4, y + 7, half - 8);
         // Recipient-copy statements carry the masked TIN; the issuer's copies show it whole.
-        string recipientTin = copy == FormCopy.RecipientCopyB
+        string recipientTin = copy == FormCopy.Recipient
             ? TinValidator.Truncate(record.Recipient.Tin, record.Recipient.TinType)
             : TinValidator.Format(record.Recipient.Tin, record.Recipient.TinType);
         gfx.DrawString(recipientTin, _value, XBrushes.Black, new XPoint(Margin + half + 4, y + 19));

@@ -1,5 +1,4 @@
 using Alrano.Core.Domain;
-using Alrano.Core.Localization;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 

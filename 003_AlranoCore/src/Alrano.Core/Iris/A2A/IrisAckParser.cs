@@ -4,7 +4,26 @@ using Alrano.Core.Domain;
 namespace Alrano.Core.Iris.A2A;
 
 /// <summary>One error carried in an acknowledgement document.</summary>
-public record IrisAckError(string RuleCode, string? RecordId, string? XPath, string Message, ValidationSeverity Severity);
+public record IrisAckError(string? RuleCode, string? RecordId, string? XPath, string Message, ValidationSeverity Severity);
+
+/// <summary>
+/// An acknowledgement as read: the status, the record counts, the errors, and the document
+/// itself as received.
+/// </summary>
+public record IrisAckResult(
+    TransmissionStatus Status,
+    int AcceptedRecordCount,
+    int RejectedRecordCount,
+    IReadOnlyList<IrisAckError> Errors,
+    string? RawResponse)
+{
+    /// <summary>True while IRIS is still processing and there is nothing to apply yet.</summary>
+    public bool IsPending => Status == TransmissionStatus.Processing;
+
+    /// <summary>No acknowledgement yet: ask again later.</summary>
+    public static IrisAckResult Pending(string? rawResponse) =>
+        new(TransmissionStatus.Processing, 0, 0, [], rawResponse);
+}
 
 /// <summary>
 /// Parses the acknowledgement document returned for a batch.
@@ -42,7 +61,7 @@ public static class IrisAckParser
                 AcceptedRecordCount: 0,
                 RejectedRecordCount: 0,
                 Errors: [new IrisAckError(null, null, null, $"The acknowledgement could not be parsed: {ex.Message}", ValidationSeverity.Error)],
-                Raw: ackXml);
+                RawResponse: ackXml);
         }
 
         var root = document.Root;

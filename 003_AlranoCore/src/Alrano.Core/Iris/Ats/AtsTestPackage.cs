@@ -219,8 +219,10 @@ public static class AtsTestPackage
         record.StateRecords.Add(new StateTaxRecord
         {
             Sequence = 1,
-            State = "OR",
-            PayerStateNumber = "OR-ATS-0001",
+            // A state in the Combined Federal/State Filing program, which the CF/SF
+            // submission has to report to (Oregon is not one).
+            State = "CA",
+            PayerStateNumber = "CA-ATS-0001",
             // A 1099-INT state slice carries no state income, so it is left null.
             StateIncome = formType == FormType.Form1099INT ? null : Round(baseCents * 2m),
             StateTaxWithheld = Round(baseCents * 0.02m),
@@ -367,7 +369,7 @@ public static class AtsTestPackage
         {
             foreach (var record in submission.Batch.Records)
             {
-                var result = validator.Validate(record, submission.Batch.FormType, submission.Batch.TaxYear, strict: true);
+                var result = validator.Validate(record, submission.Batch.FormType, submission.Batch.TaxYear, allowAtsTestTins: true);
                 foreach (var issue in result.Issues.Where(i => i.Severity == ValidationSeverity.Error))
                 {
                     yield return $"Submission {submission.SubmissionId}, {record.Recipient.Name}: {issue.Message} ({issue.Code})";

@@ -102,7 +102,7 @@ public static class VendorImportFields
             "Two-letter USPS code. Full state names are recognized and converted."),
         new(PostalCode, "ZIP / postal code", FieldGroup.Address, false,
             ["zip", "zipcode", "postalcode", "postcode", "zip5", "zipplus4"]),
-        new(ForeignProvince, "Province (foreign)", FieldGroup.Address, false,
+        new(ForeignProvince, "Foreign province", FieldGroup.Address, false,
             ["foreignprovince", "provincename", "region", "county"]),
         new(CountryCode, "Country", FieldGroup.Address, false,
             ["country", "countrycode", "countryname", "nation"],
@@ -200,7 +200,7 @@ public static class VendorImportFields
             ["payersrtn", "rtn", "routingnumber", "routingtransitnumber", "aba"],
             "Optional. Nine digits identifying the bank holding the account."),
 
-        new(State1, "State", FieldGroup.StateTax, false,
+        new(State1, "Tax state", FieldGroup.StateTax, false,
             ["state1", "taxstate", "withholdingstate", "statecode1"]),
         new(PayerStateNumber1, "Payer state ID", FieldGroup.StateTax, false,
             ["payerstatenumber", "payerstateid", "stateidnumber", "payerstateno1", "stateid1"]),
@@ -238,7 +238,8 @@ public static class VendorImportFields
     /// Best-guess source-column-to-field mapping for a set of headers, keyed by field key.
     /// Used only to pre-select the mapping grid — the user always confirms it.
     /// </summary>
-    public static Dictionary<string, string> AutoMap(IEnumerable<string> sourceColumns)
+    /// <param name="formType">The form the file is for; its fields alone are matched loosely.</param>
+    public static Dictionary<string, string> AutoMap(IEnumerable<string> sourceColumns, FormType? formType = null)
     {
         var taken = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
         var map = new Dictionary<string, string>();
@@ -265,8 +266,9 @@ public static class VendorImportFields
         }
 
         // Secondary pass, only for fields still unmapped: an alias of at least four
-        // characters found anywhere inside a column name that is still free.
-        foreach (var field in All.Where(f => !map.ContainsKey(f.Key)))
+        // characters found anywhere inside a column name that is still free. Another form's
+        // generic aliases ("box1", "amount") would otherwise take this form's columns.
+        foreach (var field in (formType is { } form ? ForForm(form) : All).Where(f => !map.ContainsKey(f.Key)))
         {
             var match = normalized.FirstOrDefault(c =>
                 !taken.Contains(c.Original) &&

@@ -1,17 +1,6 @@
 namespace Alrano.Core.Import;
 
 /// <summary>
-/// The grouping shown on the mapping screen.
-/// </summary>
-public enum FieldGroup
-{
-    Payer,
-    Payee,
-    Address,
-    BoxAmounts
-}
-
-/// <summary>
 /// One known field: its key, the label shown on the mapping screen, its group, whether an import
 /// cannot run without it, and the headers a vendor export commonly uses for it.
 /// </summary>
