@@ -1,5 +1,6 @@
 using Alrano.Core;
 using Alrano.Core.Domain;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 
 namespace Alrano.Data.Services;
@@ -22,23 +23,27 @@ public class AuditLog(AppDbContext db, ICurrentUser user, ILogger<AuditLog> logg
             return;
         }
 
+        var audit = new AuditEvent
+        {
+            OrganizationId = orgId.Value,
+            UserId = userId,
+            UserEmail = user.Email,
+            Action = action,
+            EntityType = entityType,
+            EntityId = entityId,
+            Count = count,
+            Detail = detail
+        };
+
         try
         {
-            db.AuditEvents.Add(new AuditEvent
-            {
-                OrganizationId = orgId.Value,
-                UserId = userId,
-                UserEmail = user.Email,
-                Action = action,
-                EntityType = entityType,
-                EntityId = entityId,
-                Count = count,
-                Detail = detail
-            });
+            db.AuditEvents.Add(audit);
             await db.SaveChangesAsync(cancellationToken);
         }
         catch (Exception ex)
         {
+            // Detached, or the next save of the shared context would try to insert it again and fail the page's own action.
+            db.Entry(audit).State = EntityState.Detached;
             logger.LogWarning(ex, "Could not record {Action} on {EntityType} by {UserId}. The action went ahead; the audit row did not.", action, entityType, userId);
         }
     }

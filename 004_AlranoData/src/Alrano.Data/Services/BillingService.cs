@@ -80,7 +80,7 @@ public class BillingService(AppDbContext db, ITenantAccessor tenant, ILogger<Bil
     {
         ArgumentOutOfRangeException.ThrowIfNegative(quantity);
         if (quantity == 0) return Task.FromResult<LedgerEntry?>(null);
-        return ApplyAsync(meter, -quantity, LedgerEntryKind.ClawBack, idempotencyKey, memo, reference, 0, null, allowNegative: true, cancellationToken);
+        return ApplyAsync(meter, -quantity, LedgerEntryKind.Clawback, idempotencyKey, memo, reference, 0, null, allowNegative: true, cancellationToken);
     }
 
     /// <summary>Puts back what a refunded filing had drawn.</summary>
@@ -89,7 +89,7 @@ public class BillingService(AppDbContext db, ITenantAccessor tenant, ILogger<Bil
     {
         ArgumentOutOfRangeException.ThrowIfNegative(quantity);
         if (quantity == 0) return Task.FromResult<LedgerEntry?>(null);
-        return ApplyAsync(meter, quantity, LedgerEntryKind.ReInstated, idempotencyKey, memo, reference, 0, null, allowNegative: false, cancellationToken);
+        return ApplyAsync(meter, quantity, LedgerEntryKind.Reinstatement, idempotencyKey, memo, reference, 0, null, allowNegative: false, cancellationToken);
     }
 
     public Task<LedgerEntry?> FindEntryAsync(string idempotencyKey, CancellationToken cancellationToken = default)
@@ -102,7 +102,7 @@ public class BillingService(AppDbContext db, ITenantAccessor tenant, ILogger<Bil
     public Task<LedgerEntry> GrantAsync(BillingMeter meter, int quantity, string idempotencyKey, string memo, CancellationToken cancellationToken = default)
     {
         ArgumentOutOfRangeException.ThrowIfNegativeOrZero(quantity);
-        return ApplyAsync(meter, quantity, LedgerEntryKind.TrialGrant, idempotencyKey, memo, null, 0, null, allowNegative: false, cancellationToken);
+        return ApplyAsync(meter, quantity, LedgerEntryKind.Grant, idempotencyKey, memo, null, 0, null, allowNegative: false, cancellationToken);
     }
 
     // ---------------- core ----------------

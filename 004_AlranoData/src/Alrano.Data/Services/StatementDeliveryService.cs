@@ -481,7 +481,7 @@ public class StatementDeliveryService
         delivery.ViewCount++;
         if (delivery.Status == DeliveryStatus.Notified)
         {
-            delivery.Status = DeliveryStatus.Opened;
+            delivery.Status = DeliveryStatus.Viewed;
         }
 
         await db.SaveChangesAsync(cancellationToken);

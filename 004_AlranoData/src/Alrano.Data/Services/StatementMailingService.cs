@@ -46,7 +46,7 @@ public class StatementMailingService(AppDbContext db, ITenantAccessor tenant, IB
     {
         var batch = await LoadBatchAsync(batchId, cancellationToken);
         var queued = (await db.StatementMailings
-            .Where(m => m.FilingBatchId == batchId && m.Status != MailingStatus.Refunded)
+            .Where(m => m.FilingBatchId == batchId && m.Status != MailingStatus.Canceled)
             .Select(m => m.FormRecordId)
             .ToListAsync(cancellationToken))
             .ToHashSet();
@@ -89,19 +89,25 @@ public class StatementMailingService(AppDbContext db, ITenantAccessor tenant, IB
                 : "No payee in this batch has an address complete enough to post to.");
         }
 
+        // A statement withdrawn before printing can be ordered again: its withdrawn row makes way for the new one, and
+        // the charge key names a withdrawn row, so the new order is charged rather than taken for a replay of the last.
+        var withdrawn = await db.StatementMailings
+            .Where(m => m.FilingBatchId == batchId && m.Status == MailingStatus.Canceled)
+            .ToDictionaryAsync(m => m.FormRecordId, cancellationToken);
+
         await (billing?.ChargeAsync(
-            BillingMeter.Mailing,
+            BillingMeter.PrintAndMail,
             preview.Chargeable,
-            $"mailing:{batchId}:{preview.AlreadyQueued}",
+            $"mailing:{batchId}:{preview.AlreadyQueued}:{withdrawn.Values.Min(m => (Guid?)m.Id)}",
             $"{preview.Chargeable} statement(s) printed and posted for {batch.Name}",
-            targetId: batchId.ToString(),
+            reference: batchId.ToString(),
             cancellationToken)
             ?? Task.CompletedTask);
 
         // Re-read what is queued now rather than trusting the preview: anything another request queued between the
         // two reads must not be queued or sent twice.
         var queued = (await db.StatementMailings
-            .Where(m => m.FilingBatchId == batchId && m.Status != MailingStatus.Refunded)
+            .Where(m => m.FilingBatchId == batchId && m.Status != MailingStatus.Canceled)
             .Select(m => m.FormRecordId)
             .ToListAsync(cancellationToken))
             .ToHashSet();
@@ -112,6 +118,11 @@ public class StatementMailingService(AppDbContext db, ITenantAccessor tenant, IB
             if (queued.Contains(record.Id) || !IsPostable(record.Recipient))
             {
                 continue;
+            }
+
+            if (withdrawn.Remove(record.Id, out var old))
+            {
+                db.StatementMailings.Remove(old);
             }
 
             db.StatementMailings.Add(new StatementMailing
@@ -156,9 +167,9 @@ public class StatementMailingService(AppDbContext db, ITenantAccessor tenant, IB
             throw new MailingBlockedException($"That statement is already {mailing.Status.ToString().ToLowerInvariant()} and cannot be withdrawn.");
         }
 
-        mailing.Status = MailingStatus.Refunded;
+        mailing.Status = MailingStatus.Canceled;
         mailing.Note = "Withdrawn before printing.";
-        await (billing?.RefundAsync(BillingMeter.Mailing, 1, $"mailing-cancel:{mailing.Id}", $"Statement for {mailing.RecipientName} withdrawn before printing", mailing.FilingBatchId.ToString(), cancellationToken)
+        await (billing?.RefundAsync(BillingMeter.PrintAndMail, 1, $"mailing-cancel:{mailing.Id}", $"Statement for {mailing.RecipientName} withdrawn before printing", mailing.FilingBatchId.ToString(), cancellationToken)
             ?? Task.CompletedTask);
 
         await db.SaveChangesAsync(cancellationToken);

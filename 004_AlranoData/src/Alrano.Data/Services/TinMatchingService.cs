@@ -59,6 +59,10 @@ public class TinMatchingService
         // the same TIN is one check-and-bill.
         var key = vendor.TinMatchFingerprint;
         var chargeKey = $"tinmatch:{vendor.Id}:{Fingerprint(key)}";
+        // A refunded attempt was not a check, so the next one is a new check-and-bill under a key of its own.
+        var refunded = await _db.LedgerEntries.CountAsync(
+            e => e.IdempotencyKey.StartsWith(chargeKey) && e.Kind == LedgerEntryKind.Refund, cancellationToken);
+        if (refunded > 0) chargeKey += $":{refunded}";
         try { await ChargeAsync(vendor, chargeKey, cancellationToken); }
         catch (InsufficientCreditsException outOfCredit)
         {
@@ -81,8 +85,8 @@ public class TinMatchingService
             {
                 vendor.TinType = result.Outcome switch
                 {
-                    TinMatchOutcome.MatchedSsn => Alrano.Core.Domain.TinType.Ssn,
-                    TinMatchOutcome.MatchedEin => Alrano.Core.Domain.TinType.Ein,
+                    TinMatchOutcome.MatchedAsSsn => Alrano.Core.Domain.TinType.Ssn,
+                    TinMatchOutcome.MatchedAsEin => Alrano.Core.Domain.TinType.Ein,
                     _ => vendor.TinType
                 };
             }
@@ -110,7 +114,7 @@ public class TinMatchingService
         if (_billing is null) return;
 
         await _billing.ChargeAsync(
-            BillingMeter.TinMatchingService, 1,
+            BillingMeter.TinMatch, 1,
             chargeKey, "TIN check — " + vendor.Name, vendor.Id.ToString(), cancellationToken);
     }
 
@@ -123,7 +127,7 @@ public class TinMatchingService
         try
         {
             await _billing.RefundAsync(
-                BillingMeter.TinMatchingService, 1,
+                BillingMeter.TinMatch, 1,
                 chargeKey + ":refund", "Refund — the TIN matching service was unavailable for " + vendor.Name,
                 vendor.Id.ToString(), cancellationToken);
         }

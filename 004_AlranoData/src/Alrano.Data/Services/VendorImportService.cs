@@ -48,7 +48,7 @@ public class VendorImportService
             OrganizationId = organizationId,
             FileName = fileName,
             FileSizeBytes = fileSizeBytes,
-            Status = ImportStatus.Staged,
+            Status = ImportStatus.Uploaded,
             SourceColumns = parsed.Columns.ToList(),
 
             // Nobody has edited anything yet, so the suggestion is the working map.
@@ -96,8 +96,11 @@ public class VendorImportService
             .FirstOrDefaultAsync(i => i.Id == importId, cancellationToken)
             ?? throw new InvalidOperationException($"Import {importId} was not found.");
 
+        if (import.Status == ImportStatus.Committed)
+            throw new InvalidOperationException("This import has already been committed.");
+
         import.ColumnMap = columnMap.ToDictionary(kv => kv.Key, kv => kv.Value);
-        import.Status = ImportStatus.Reviewing;
+        import.Status = ImportStatus.Mapped;
 
         var existing = await LoadMatchCandidatesAsync(import.OrganizationId, cancellationToken);
 

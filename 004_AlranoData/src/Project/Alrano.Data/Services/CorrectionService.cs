@@ -55,9 +55,9 @@ public class CorrectionService(AppDbContext db, FilingBatchService batchService,
     /// return it corrects.
     /// </summary>
     public async Task<FilingBatch> CreateAsync(Guid batchId, IReadOnlyCollection<Guid> recordIds,
-        CorrectionType correctionType = CorrectionType.Corrected, CancellationToken cancellationToken = default)
+        CorrectionType correctionType = CorrectionType.CorrectedType1, CancellationToken cancellationToken = default)
     {
-        if (correctionType == CorrectionType.None)
+        if (correctionType == CorrectionType.Original)
             throw new CorrectionBlockedException("A correction batch cannot hold originals.");
 
         if (recordIds.Count == 0)
@@ -103,49 +103,16 @@ public class CorrectionService(AppDbContext db, FilingBatchService batchService,
     /// <summary>A corrected copy of one return. The original identity fields are kept verbatim — the payee has not changed, the return about them has.</summary>
     private static FormRecord Copy(FormRecord source, CorrectionType correctionType)
     {
-        var corrected = new FormRecord
+        // Every box of the return, whichever form it is, and its organization; then what makes the copy a correction.
+        var corrected = CopyValues(source, new FormRecord
         {
             VendorId = source.VendorId,
             Recipient = CopyRecipient(source.Recipient),
+            RelatedParty = source.RelatedParty is null ? null : CopyValues(source.RelatedParty, new RelatedParty()),
             CorrectionType = correctionType,
             CorrectsRecordId = source.Id,
-            CorrectsUniqueRecordId = source.UniqueRecordId,
-
-            NonemployeeCompensation = source.NonemployeeCompensation,
-            CashTips = source.CashTips,
-            TtocCodes = source.TtocCodes,
-            QualifiedOvertimeCompensation = source.QualifiedOvertimeCompensation,
-            ExcessGoldenParachute = source.ExcessGoldenParachute,
-            DirectSalesIndicator = source.DirectSalesIndicator,
-            FederalIncomeTaxWithheld = source.FederalIncomeTaxWithheld,
-            Rents = source.Rents,
-            Royalties = source.Royalties,
-            OtherIncome = source.OtherIncome,
-            FishingBoatProceeds = source.FishingBoatProceeds,
-            MedicalHealthPayments = source.MedicalHealthPayments,
-            SubstitutePayments = source.SubstitutePayments,
-            CropInsuranceProceeds = source.CropInsuranceProceeds,
-            GrossProceedsToAttorney = source.GrossProceedsToAttorney,
-            FishPurchasedForResale = source.FishPurchasedForResale,
-            Section409ADeferrals = source.Section409ADeferrals,
-            NonqualifiedDeferredComp = source.NonqualifiedDeferredComp,
-            FatcaFilingRequirement = source.FatcaFilingRequirement,
-
-            InterestIncome = source.InterestIncome,
-            EarlyWithdrawalPenalty = source.EarlyWithdrawalPenalty,
-            InterestOnUsSavingsBonds = source.InterestOnUsSavingsBonds,
-            InvestmentExpenses = source.InvestmentExpenses,
-            ForeignTaxPaid = source.ForeignTaxPaid,
-            ForeignTaxCountry = source.ForeignTaxCountry,
-            TaxExemptInterest = source.TaxExemptInterest,
-            SpecifiedPrivateActivityBondInterest = source.SpecifiedPrivateActivityBondInterest,
-            MarketDiscount = source.MarketDiscount,
-            BondPremium = source.BondPremium,
-            BondPremiumOnTreasuryObligations = source.BondPremiumOnTreasuryObligations,
-            BondPremiumOnTaxExemptBond = source.BondPremiumOnTaxExemptBond,
-            TaxExemptBondCusip = source.TaxExemptBondCusip,
-            PayersRtn = source.PayersRtn
-        };
+            CorrectsUniqueRecordId = source.UniqueRecordId
+        });
 
         foreach (var state in source.StateRecords)
         {
@@ -160,6 +127,22 @@ public class CorrectionService(AppDbContext db, FilingBatchService batchService,
         }
 
         return corrected;
+    }
+
+    /// <summary>What identifies a return and its filing rather than what it reports: never copied onto a correction.</summary>
+    private static readonly string[] NotCopied =
+    [
+        nameof(FormRecord.Id), nameof(FormRecord.FilingBatchId), nameof(FormRecord.CreatedUtc), nameof(FormRecord.RecordSequence),
+        nameof(FormRecord.CorrectionType), nameof(FormRecord.CorrectsRecordId), nameof(FormRecord.CorrectsUniqueRecordId),
+        nameof(FormRecord.IrsAccepted), nameof(FormRecord.IrsErrorDetail), nameof(FormRecord.FiledReceiptId), nameof(FormRecord.FiledSubmissionId)
+    ];
+
+    /// <summary>Copies every settable value and text property of <paramref name="source"/> but those in <see cref="NotCopied"/>.</summary>
+    private static T CopyValues<T>(T source, T target) where T : class
+    {
+        foreach (var property in typeof(T).GetProperties().Where(p => p.CanWrite && (p.PropertyType.IsValueType || p.PropertyType == typeof(string)) && !NotCopied.Contains(p.Name)))
+            property.SetValue(target, property.GetValue(source));
+        return target;
     }
 
     private static RecipientSnapshot CopyRecipient(RecipientSnapshot source) => new()

@@ -18,7 +18,7 @@ public class FilingBatchService(AppDbContext db, BatchValidator validator, ILogg
     private readonly ILogger<FilingBatchService> _logger = logger;
 
     public async Task<FilingBatch> CreateAsync(Guid organizationId, Guid issuerId, int taxYear,
-        FormType formType, string? name = null, CorrectionType correctionType = CorrectionType.None,
+        FormType formType, string? name = null, CorrectionType correctionType = CorrectionType.Original,
         CancellationToken cancellationToken = default)
     {
         var issuer = await _db.Issuers.FirstOrDefaultAsync(i => i.Id == issuerId, cancellationToken)
@@ -101,9 +101,8 @@ public class FilingBatchService(AppDbContext db, BatchValidator validator, ILogg
         if (mapped.Amounts is { } source)
         {
             record.FederalIncomeTaxWithheld = source.FederalIncomeTaxWithheld;
-            record.DirectSalesIndicator = source.DirectSalesIndicator;
 
-            if (formType == FormType.Form1099Int)
+            if (formType == FormType.Form1099INT)
             {
                 record.InterestIncome = source.InterestIncome;
                 record.EarlyWithdrawalPenalty = source.EarlyWithdrawalPenalty;
@@ -121,19 +120,20 @@ public class FilingBatchService(AppDbContext db, BatchValidator validator, ILogg
                 record.PayersRtn = source.PayersRtn;
                 record.FatcaFilingRequirement = source.FatcaFilingRequirement;
             }
-            else
+            else if (formType is FormType.Form1099NEC or FormType.Form1099MISC)
             {
+                record.DirectSalesIndicator = source.DirectSalesIndicator;
                 record.CashTips = source.CashTips;
                 record.TtocCodes = source.TtocCodes;
                 record.QualifiedOvertimeCompensation = source.QualifiedOvertimeCompensation;
             }
 
-            if (formType == FormType.Form1099Nec)
+            if (formType == FormType.Form1099NEC)
             {
                 record.NonemployeeCompensation = source.NonemployeeCompensation;
                 record.ExcessGoldenParachute = source.ExcessGoldenParachute;
             }
-            else
+            else if (formType == FormType.Form1099MISC)
             {
                 record.Rents = source.Rents;
                 record.Royalties = source.Royalties;
@@ -177,7 +177,7 @@ public class FilingBatchService(AppDbContext db, BatchValidator validator, ILogg
 
         batch.ValidatedUtc = DateTimeOffset.UtcNow;
         if (batch.IsEditable)
-            batch.Status = report.CanTransmit ? BatchStatus.Validated : BatchStatus.Draft;
+            batch.Status = report.CanTransmit ? BatchStatus.ReadyToFile : BatchStatus.Draft;
 
         await _db.SaveChangesAsync(cancellationToken);
         return report;

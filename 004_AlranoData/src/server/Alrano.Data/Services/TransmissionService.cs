@@ -151,7 +151,7 @@ public class TransmissionService
             SchemaVersion = _options.SchemaVersion,
             RecordCount = batch.Records.Count,
             RequestXml = payload.ToString(),
-            Status = TransmissionStatus.Pending,
+            Status = TransmissionStatus.Created,
         };
 
         _db.Transmissions.Add(transmission);
@@ -168,7 +168,7 @@ public class TransmissionService
 
         if (result.Accepted)
         {
-            transmission.Status = TransmissionStatus.Transmitted;
+            transmission.Status = TransmissionStatus.Sent;
             transmission.ReceiptId = result.ReceiptId;
             _logger.LogInformation(
                 "Batch {BatchId} transmitted as {Utid}, receipt {ReceiptId}.",
@@ -178,7 +178,7 @@ public class TransmissionService
         {
             transmission.Status = TransmissionStatus.Failed;
             transmission.ErrorMessage = result.ErrorMessage;
-            batch.Status = BatchStatus.Ready; // Nothing was filed; it can be corrected and retried.
+            batch.Status = BatchStatus.ReadyToFile; // Nothing was filed; it can be corrected and retried.
             batch.SubmittedUtc = null;
 
             // Nothing was filed, so nothing will ever be acknowledged — and the debit would otherwise
@@ -273,7 +273,7 @@ public class TransmissionService
 
         try
         {
-            await _billing.RequireAsync(BillingMeter.FilingUpload, recordCount, cancellationToken);
+            await _billing.RequireAsync(BillingMeter.Filing, recordCount, cancellationToken);
         }
         catch (Alrano.Core.Billing.InsufficientCreditsException e)
         {
@@ -298,7 +298,7 @@ public class TransmissionService
         try
         {
             await _billing.ChargeAsync(
-                BillingMeter.FilingUpload,
+                BillingMeter.Filing,
                 transmission.RecordCount,
                 "filing:" + transmission.UniqueTransmissionId,
                 $"{transmission.RecordCount} return(s) filed — {batch.Name}",
@@ -309,7 +309,7 @@ public class TransmissionService
         {
             transmission.Status = TransmissionStatus.Failed;
             transmission.ErrorMessage = e.Message;
-            batch.Status = BatchStatus.Ready;
+            batch.Status = BatchStatus.ReadyToFile;
             batch.SubmittedUtc = null;
             await _db.SaveChangesAsync(cancellationToken);
 
@@ -335,7 +335,7 @@ public class TransmissionService
         try
         {
             await _billing.RefundAsync(
-                BillingMeter.FilingUpload,
+                BillingMeter.Filing,
                 quantity,
                 idempotencyKey,
                 memo,
@@ -394,7 +394,7 @@ public class TransmissionService
             {
                 // IRIS accepts or rejects the submission as a whole, so a record that has no error
                 // of its own is accepted exactly when the submission is.
-                record.IrsAccepted = acknowledgement.Status is TransmissionStatus.Accepted or TransmissionStatus.PartiallyAccepted;
+                record.IrsAccepted = acknowledgement.Status is TransmissionStatus.Accepted or TransmissionStatus.AcceptedWithErrors;
             }
 
             // The receipt id is what a redistributed copy quotes when this needs correcting later,
@@ -412,7 +412,7 @@ public class TransmissionService
             batch.Status = acknowledgement.Status switch
             {
                 TransmissionStatus.Accepted => BatchStatus.Accepted,
-                TransmissionStatus.PartiallyAccepted => BatchStatus.PartiallyAccepted,
+                TransmissionStatus.AcceptedWithErrors => BatchStatus.PartiallyAccepted,
                 TransmissionStatus.Rejected => BatchStatus.Rejected,
                 _ => batch.Status,
             };
@@ -428,13 +428,13 @@ public class TransmissionService
     /// </summary>
     private static void RequireCorrectionIdentifiers(FilingBatch batch)
     {
-        if (batch.CorrectionType == CorrectionType.None)
+        if (batch.CorrectionType == CorrectionType.Original)
         {
             return;
         }
 
         var unqualified = batch.Records
-            .Where(r => r.CorrectionType != CorrectionType.None)
+            .Where(r => r.CorrectionType != CorrectionType.Original)
             .Where(r => string.IsNullOrWhiteSpace(r.CorrectsUniqueRecordId))
             .ToList();
 
@@ -491,7 +491,7 @@ public class TransmissionService
                 + $"answered yet. Wait for the acknowledgement rather than sending it again.");
         }
 
-        var accepted = existing.FirstOrDefault(t => t.Status is TransmissionStatus.Accepted or TransmissionStatus.PartiallyAccepted);
+        var accepted = existing.FirstOrDefault(t => t.Status is TransmissionStatus.Accepted or TransmissionStatus.AcceptedWithErrors);
         if (accepted is not null)
         {
             throw new TransmissionBlockedException(

@@ -1,4 +1,3 @@
-using Alrano.Core.Addressing;
 using Alrano.Core.Domain;
 using Microsoft.EntityFrameworkCore;
 
