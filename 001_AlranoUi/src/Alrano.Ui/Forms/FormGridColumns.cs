@@ -32,7 +32,7 @@ public static class FormGridColumns
     /// Whether the form reports direct sales.
     /// </summary>
     public static bool HasDirectSales(FormType formType) =>
-        formType is FormType.Nec or FormType.Misc;
+        formType is FormType.Form1099NEC or FormType.Form1099MISC;
 
     /// <summary>
     /// Whether the form has state, local, and combined federal fields to report.
@@ -43,44 +43,44 @@ public static class FormGridColumns
     private static IEnumerable<FormGridColumn> Boxes(FormType formType, int taxYear) =>
         formType switch
         {
-            FormType.Nec => Nec(taxYear),
-            FormType.Misc => Misc(taxYear),
-            FormType.Int => Int(),
-            FormType.Div => Div(),
-            FormType.R => R(),
-            FormType.S => S(),
-            FormType.B => B(),
-            FormType.A => A(),
-            FormType.C => C(),
-            FormType.G => G(),
-            FormType.Oid => Oid(),
-            FormType.K => K(),
-            FormType.Mortgage => Mortgage(),
-            FormType.Tuition => Tuition(),
-            FormType.StudentLoan => StudentLoan(),
-            FormType.Sa => Sa(),
-            FormType.SaContributions => SaContributions(),
-            FormType.Q => Q(),
-            FormType.Ira => Ira(),
-            FormType.Patr => Patr(),
-            FormType.W2G => W2G(),
-            FormType.VehicleLoan => VehicleLoan(),
-            FormType.Coverdell => Coverdell(),
-            FormType.Cap => Cap(),
-            FormType.Lps => Lps(),
-            FormType.Sb => Sb(),
-            FormType.Ls => Ls(),
-            FormType.Qa => Qa(),
-            FormType.QaContributions => QaContributions(),
-            FormType.TrumpAccount => TrumpAccount(),
-            FormType.Iso => Iso(),
-            FormType.Espp => Espp(),
-            FormType.DigitalAsset => DigitalAsset(),
-            FormType.Ltc => Ltc(),
-            FormType.DonatedVehicle => DonatedVehicle(),
-            FormType.Fine => Fine(),
-            FormType.BondCredit => BondCredit(),
-            FormType.Qlac => Qlac(),
+            FormType.Form1099NEC => Nec(taxYear),
+            FormType.Form1099MISC => Misc(taxYear),
+            FormType.Form1099INT => Int(),
+            FormType.Form1099DIV => Div(),
+            FormType.Form1099R => R(),
+            FormType.Form1099S => S(),
+            FormType.Form1099B => B(),
+            FormType.Form1099A => A(),
+            FormType.Form1099C => C(),
+            FormType.Form1099G => G(),
+            FormType.Form1099OID => Oid(),
+            FormType.Form1099K => K(),
+            FormType.Form1098 => Mortgage(),
+            FormType.Form1098T => Tuition(),
+            FormType.Form1098E => StudentLoan(),
+            FormType.Form1099SA => Sa(),
+            FormType.Form5498SA => SaContributions(),
+            FormType.Form1099Q => Q(),
+            FormType.Form5498 => Ira(),
+            FormType.Form1099PATR => Patr(),
+            FormType.FormW2G => W2G(),
+            FormType.Form1098VLI => VehicleLoan(),
+            FormType.Form5498ESA => Coverdell(),
+            FormType.Form1099CAP => Cap(),
+            FormType.Form1099LPS => Lps(),
+            FormType.Form1099SB => Sb(),
+            FormType.Form1099LS => Ls(),
+            FormType.Form1099QA => Qa(),
+            FormType.Form5498QA => QaContributions(),
+            FormType.Form5498TA => TrumpAccount(),
+            FormType.Form3921 => Iso(),
+            FormType.Form3922 => Espp(),
+            FormType.Form1099DA => DigitalAsset(),
+            FormType.Form1099LTC => Ltc(),
+            FormType.Form1098C => DonatedVehicle(),
+            FormType.Form1098F => Fine(),
+            FormType.Form1097BTC => BondCredit(),
+            FormType.Form1098Q => Qlac(),
             _ => throw new NotSupportedException($"No grid is defined for {formType}.")
         };
 
@@ -353,7 +353,7 @@ public static class FormGridColumns
         FormGridColumn.Text(
             "2 — MCC", record => record.MerchantCategoryCode,
             (record, value) => record.MerchantCategoryCode = value, 4, "5rem"),
-        FormGridColumn.Year(
+        FormGridColumn.Count(
             "3 — Transactions", record => record.PaymentTransactionCount,
             (record, value) => record.PaymentTransactionCount = value, "7rem")
     ];

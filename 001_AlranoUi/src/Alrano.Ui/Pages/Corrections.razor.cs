@@ -23,7 +23,7 @@ public partial class Corrections : TenantPageBase
     private IReadOnlyList<CorrectableRecord> _candidates = Array.Empty<CorrectableRecord>();
     private readonly HashSet<Guid> _selected = new();
 
-    private CorrectionType _correctionType = CorrectionType.MoneyOrCode;
+    private CorrectionType _correctionType = CorrectionType.CorrectedType1;
 
     private bool _isWorking;
     private string? _message;

@@ -144,7 +144,7 @@ public class FilingDetail : TenantPageBase
         builder.AddContent(21, " (");
         builder.AddContent(22, TinValidator.Format(_batch.Issuer?.Tin, _batch.Issuer?.TinType ?? TinType.Ein));
         builder.AddMarkupContent(23, ") ");
-        if (_batch.CorrectionType != CorrectionType.None)
+        if (_batch.CorrectionType != CorrectionType.Original)
         {
             builder.AddMarkupContent(24, "<span class=\"badge text-bg-info ms-1\">Correction batch</span>");
         }
@@ -163,7 +163,7 @@ public class FilingDetail : TenantPageBase
             builder.CloseElement();
         }
 
-        if (_batch.CorrectionType != CorrectionType.None && _batch.IsEditable)
+        if (_batch.CorrectionType != CorrectionType.Original && _batch.IsEditable)
         {
             builder.AddMarkupContent(31,
                 "<div class=\"alert alert-info\"><h2 class=\"h6 alert-heading\">This batch corrects returns already filed</h2>" +
@@ -342,7 +342,7 @@ public class FilingDetail : TenantPageBase
             builder.CloseElement();
         }
 
-        if (_batch.CorrectionType == CorrectionType.None && !_batch.IsEditable)
+        if (_batch.CorrectionType == CorrectionType.Original && !_batch.IsEditable)
         {
             builder.OpenElement(135, "a");
             builder.AddAttribute(136, "class", "btn btn-outline-secondary btn-sm");
@@ -870,6 +870,7 @@ public class FilingDetail : TenantPageBase
         FormGridCell.Check => CheckInput(record, column.GetCheck!, column.SetCheck!),
         FormGridCell.Date => DateInput(record, column.GetDate!, column.SetDate!),
         FormGridCell.Year => YearInput(record, column.GetYear!, column.SetYear!),
+        FormGridCell.Count => YearInput(record, column.GetYear!, column.SetYear!, count: true),
         _ => throw new NotSupportedException($"No control for {column.Kind}."),
     };
 
@@ -920,13 +921,14 @@ public class FilingDetail : TenantPageBase
         };
 
     private RenderFragment YearInput(
-        FormRecord record, Func<FormRecord, int?> get, Action<FormRecord, int?> set)
+        FormRecord record, Func<FormRecord, int?> get, Action<FormRecord, int?> set,
+        bool count = false)
         => builder =>
         {
             builder.OpenElement(0, "input");
             builder.AddAttribute(1, "type", "number");
-            builder.AddAttribute(2, "min", "1900");
-            builder.AddAttribute(3, "max", "2999");
+            builder.AddAttribute(2, "min", count ? "0" : "1900");
+            builder.AddAttribute(3, "max", count ? null : "2999");
             builder.AddAttribute(4, "step", "1");
             builder.AddAttribute(5, "class", "form-control form-control-sm text-end");
             builder.AddAttribute(6, "value", get(record)?.ToString());

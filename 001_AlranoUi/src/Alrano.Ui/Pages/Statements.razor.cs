@@ -422,7 +422,7 @@ public class Statements : Abstractions.TenantPageBase
         try
         {
             var results = await _delivery.DeliverAsync(Id);
-            var sent = results.Count(d => d.Status != DeliveryStatus.Failed);
+            var sent = results.Count(d => d.Status != DeliveryStatus.Undeliverable);
             var failed = results.Count - sent;
 
             _warnings.Clear();
@@ -524,7 +524,7 @@ public class Statements : Abstractions.TenantPageBase
     private static string? RecipientDeadline(FilingBatch batch)
     {
         int filing = batch.TaxYear + 1;
-        if (batch.FormType == FormType.Nec)
+        if (batch.FormType == FormType.Form1099NEC)
         {
             return $"Payee copies of a {batch.TaxYear} 1099-NEC are due to recipients by " +
                    $"January 31, {filing} — the next business day when that falls on a weekend.";
@@ -532,13 +532,18 @@ public class Statements : Abstractions.TenantPageBase
         // Amounts in box 8 or box 10 of a MISC move its deadline to February 15.
         // This check cannot know which box type each record used, so it warns
         // when any record carries those amounts.
-        bool extended = batch.Records.Any(r =>
+        bool extended = batch.FormType == FormType.Form1099MISC && batch.Records.Any(r =>
             r.SubstitutePayments > 0 || r.GrossProceedsToAttorney > 0);
-        return extended
-            ? $"This batch reports box 8 or box 10 amounts, which move the payee deadline to " +
-              $"February 15, {filing} for every statement in it. Without those boxes it would be January 31."
-            : $"Payee copies of a {batch.TaxYear} 1099-MISC are due to recipients by " +
-              $"January 31, {filing}.";
+        if (extended)
+            return $"This batch reports box 8 or box 10 amounts, which move the payee deadline to " +
+                   $"February 15, {filing} for every statement in it. Without those boxes it would be January 31.";
+
+        // Otherwise the form's own date, or the note saying why there is none.
+        var deadlines = FormDueDates.For(batch.FormType, batch.TaxYear);
+        return deadlines.FurnishToRecipient is { } due
+            ? $"Payee copies of a {batch.TaxYear} {FormCatalog.Label(batch.FormType)} are due to recipients by " +
+              $"{due:MMMM d, yyyy}."
+            : deadlines.Note;
     }
 
     // ---- print --------------------------------------------------------------

@@ -28,7 +28,7 @@ public partial class Upload : TenantPageBase
     private int _step = 1;
 
     // What the next file is filed as - the dropdown on the first step changes it.
-    private FormType _formType = FormType.W2;
+    private FormType _formType = FormCatalog.All[0].Type;
 
     private VendorImport? _import;
 
@@ -130,12 +130,12 @@ public partial class Upload : TenantPageBase
     {
         FieldGroup.Identity => "Who the payee is",
         FieldGroup.Address => "Address",
-        FieldGroup.Payer => "Contact and filing details",
-        FieldGroup.Nonemployee => "Amounts",
-        FieldGroup.Amounts => "Amounts",
-        FieldGroup.Dividends => "Amounts",
-        FieldGroup.Payments => "Tips and overtime",
-        FieldGroup.StateWithholding => "State withholding",
+        FieldGroup.Contact => "Contact and filing details",
+        FieldGroup.NecAmounts => "Amounts",
+        FieldGroup.MiscAmounts => "Amounts",
+        FieldGroup.IntAmounts => "Amounts",
+        FieldGroup.TipsAndOvertime => "Tips and overtime",
+        FieldGroup.StateTax => "State withholding",
         _ => group.ToString(),
     };
 
@@ -206,7 +206,10 @@ public partial class Upload : TenantPageBase
                     OrganizationId, _batchIssuerId, _batchTaxYear, _formType);
 
                 var amounts = await ImportService.GetAmountsByVendorAsync(_import.Id, _formType);
-                await BatchService.AddVendorsAsync(batch.Id, vendorResult.VendorIds, amounts);
+
+                // A vendor marked exempt from reporting is left out of the batch it would go in.
+                var exempt = await Db.Vendors.Where(v => v.IsExemptFromReporting).Select(v => v.Id).ToListAsync();
+                await BatchService.AddVendorsAsync(batch.Id, vendorResult.VendorIds.Except(exempt), amounts);
                 _createdBatchId = batch.Id;
             }
 

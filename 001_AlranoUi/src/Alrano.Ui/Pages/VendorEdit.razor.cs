@@ -69,7 +69,7 @@ public partial class VendorEdit : TenantPageBase
 
             _formRecordCount = await Db.FormRecords.CountAsync(r => r.VendorId == id);
 
-            await Audit.RecordAsync(AuditAction.Read, nameof(Vendor), id);
+            await Audit.RecordAsync(AuditAction.Viewed, nameof(Vendor), id);
 
             Validate();
         }

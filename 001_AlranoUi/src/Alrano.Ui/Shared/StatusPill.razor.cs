@@ -36,10 +36,11 @@ public class StatusPill : ComponentBase
     {
         BatchStatus.Draft => "Draft",
         BatchStatus.ReadyToFile => "Ready to file",
-        BatchStatus.Submitted => "Sent, awaiting IRS",
+        BatchStatus.Transmitting => "Sent, awaiting IRS",
         BatchStatus.Accepted => "Accepted",
         BatchStatus.PartiallyAccepted => "Partly accepted",
         BatchStatus.Rejected => "Rejected",
+        BatchStatus.Filed => "Filed",
         _ => status.ToString()
     };
 
@@ -47,22 +48,23 @@ public class StatusPill : ComponentBase
     {
         BatchStatus.Draft => "text-bg-secondary",
         BatchStatus.ReadyToFile => "text-bg-primary",
-        BatchStatus.Submitted => "text-bg-warning",
+        BatchStatus.Transmitting => "text-bg-warning",
         BatchStatus.Accepted => "text-bg-success",
         BatchStatus.PartiallyAccepted => "text-bg-warning",
         BatchStatus.Rejected => "text-bg-danger",
+        BatchStatus.Filed => "text-bg-success",
         _ => "text-bg-secondary"
     };
 
     private static string TransmissionLabel(TransmissionStatus status) => status switch
     {
-        TransmissionStatus.Building => "Preparing",
-        TransmissionStatus.Submitted => "Sent",
-        TransmissionStatus.Transmitting => "Awaiting IRS",
+        TransmissionStatus.Created => "Preparing",
+        TransmissionStatus.Sent => "Sent",
+        TransmissionStatus.Processing => "Awaiting IRS",
         TransmissionStatus.Accepted => "Accepted",
         TransmissionStatus.AcceptedWithErrors => "Accepted with errors",
         TransmissionStatus.Rejected => "Rejected",
-        TransmissionStatus.Cancelled => "Not sent",
+        TransmissionStatus.Failed => "Not sent",
         _ => status.ToString()
     };
 
@@ -71,8 +73,8 @@ public class StatusPill : ComponentBase
         TransmissionStatus.Accepted => "text-bg-success",
         TransmissionStatus.AcceptedWithErrors => "text-bg-warning",
         TransmissionStatus.Rejected => "text-bg-danger",
-        TransmissionStatus.Cancelled => "text-bg-danger",
-        TransmissionStatus.Submitted or TransmissionStatus.Transmitting => "text-bg-warning",
+        TransmissionStatus.Failed => "text-bg-danger",
+        TransmissionStatus.Sent or TransmissionStatus.Processing => "text-bg-warning",
         _ => "text-bg-secondary"
     };
 }

@@ -4,7 +4,7 @@ using Alrano.Core.Domain;
 namespace Alrano.Ui.Forms;
 
 /// <summary>The typed cell kind of a grid column.</summary>
-public enum FormGridCell { Money, SignedMoney, Text, Check, Date, Year }
+public enum FormGridCell { Money, SignedMoney, Text, Check, Date, Year, Count }
 
 /// <summary>
 /// One form-specific grid column: its heading, cell kind and width, together with the
@@ -44,4 +44,9 @@ public sealed record FormGridColumn(
     public static FormGridColumn Year(string heading,
         Func<FormRecord, int?> get, Action<FormRecord, int?> set, string width = "6rem")
         => new(heading, FormGridCell.Year, width, GetYear: get, SetYear: set);
+
+    /// <summary>A whole number that is not a year, such as a count of transactions.</summary>
+    public static FormGridColumn Count(string heading,
+        Func<FormRecord, int?> get, Action<FormRecord, int?> set, string width = "6rem")
+        => new(heading, FormGridCell.Count, width, GetYear: get, SetYear: set);
 }

@@ -173,7 +173,7 @@ namespace Alrano.Ui.Pages
                 .OrderBy(v => v.Name)
                 .ToListAsync();
 
-            await Audit.RecordAsync(Core.Domain.AuditAction.ViewedOrExported, "Vendor",
+            await Audit.RecordAsync(Core.Domain.AuditAction.Listed, "Vendor",
                 count: _all.Count);
 
             ApplyFilter();

@@ -22,7 +22,7 @@ public class Filings : TenantPageBase
     private List<FilingBatch> _batches = new();
     private List<Issuer> _issuers = new();
     private Guid _newIssuerId;
-    private FormType _newFormType = FormType.W2;
+    private FormType _newFormType = FormCatalog.All[0].Type;
     private int _newTaxYear = Alrano.Core.Forms.TaxYears.Default();
     private CorrectionType _newCorrectionType = CorrectionType.Original;
 
@@ -154,12 +154,12 @@ public class Filings : TenantPageBase
             builder.CloseElement();
             builder.AddMarkupContent(66, "\n                        ");
             builder.OpenElement(67, "option");
-            builder.AddAttribute(68, "value", CorrectionType.Amounts);
+            builder.AddAttribute(68, "value", CorrectionType.CorrectedType1);
             builder.AddMarkupContent(69, "Corrections — amounts wrong");
             builder.CloseElement();
             builder.AddMarkupContent(70, "\n                        ");
             builder.OpenElement(71, "option");
-            builder.AddAttribute(72, "value", CorrectionType.NameOrTin);
+            builder.AddAttribute(72, "value", CorrectionType.CorrectedType2);
             builder.AddMarkupContent(73, "Corrections — name or TIN wrong");
             builder.CloseElement();
             builder.CloseElement();
@@ -250,7 +250,7 @@ public class Filings : TenantPageBase
             builder.OpenComponent<DueDate>(115);
             builder.AddComponentParameter(116, "FormType", batch.FormType);
             builder.AddComponentParameter(117, "TaxYear", batch.TaxYear);
-            builder.AddComponentParameter(118, "Filed", batch.Status is BatchStatus.Transmitted or BatchStatus.Accepted);
+            builder.AddComponentParameter(118, "Filed", batch.Status is BatchStatus.Transmitting or BatchStatus.Accepted or BatchStatus.Filed);
             builder.CloseComponent();
             builder.CloseElement();
             builder.AddMarkupContent(119, "\n                    ");
