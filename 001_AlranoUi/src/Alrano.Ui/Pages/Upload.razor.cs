@@ -93,7 +93,7 @@ public partial class Upload : TenantPageBase
             buffer.Position = 0;
 
             var import = await ImportService.StageAsync(
-                buffer, file.Name, file.Size, OrganizationId);
+                buffer, file.Name, file.Size, OrganizationId, _formType);
 
             _import = import;
             _columnMap = new Dictionary<string, string>(import.ColumnMap);

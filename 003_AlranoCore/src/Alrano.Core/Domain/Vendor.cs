@@ -85,11 +85,11 @@ public class Vendor
     public ICollection<FormRecord> FormRecords { get; set; } = new List<FormRecord>();
 
     /// <summary>
-    /// What a TIN check is made on: the TIN type, the TIN and the name. A check stays current
-    /// only while these are unchanged.
+    /// What a TIN check is made on: the TIN and the name. A check stays current only while
+    /// these are unchanged (a match may settle an unknown TIN type without making it stale).
     /// </summary>
     [NotMapped]
-    public string TinMatchFingerprint => $"{TinType}|{Tin}|{Name}";
+    public string TinMatchFingerprint => $"{Tin}|{Name}";
 
     /// <summary>True when the last TIN check was made on the TIN and name the vendor has now.</summary>
     [NotMapped]

@@ -34,7 +34,7 @@ public class VendorImportService
     /// </summary>
     public async Task<VendorImport> StageAsync(
         Stream stream, string fileName, long fileSizeBytes,
-        Guid organizationId, CancellationToken cancellationToken = default)
+        Guid organizationId, FormType? formType = null, CancellationToken cancellationToken = default)
     {
         // The file itself is not kept, so the size has to be judged here.
         if (fileSizeBytes > 25L * 1024 * 1024)
@@ -52,7 +52,7 @@ public class VendorImportService
             SourceColumns = parsed.Columns.ToList(),
 
             // Nobody has edited anything yet, so the suggestion is the working map.
-            ColumnMap = VendorImportFields.AutoMap(parsed.Columns),
+            ColumnMap = VendorImportFields.AutoMap(parsed.Columns, formType),
 
             RowCount = parsed.Rows.Count,
         };

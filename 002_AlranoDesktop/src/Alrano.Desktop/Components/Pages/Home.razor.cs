@@ -212,7 +212,7 @@ else if (_vendorCount == 0)
         _issuerCount = await Db.Issuers.CountAsync(i => i.IsActive);
         _recordCount = await Db.FormRecords.CountAsync();
         _openBatchCount = await Db.FilingBatches.CountAsync(b =>
-            b.Status == BatchStatus.Draft || b.Status == BatchStatus.Validated);
+            b.Status == BatchStatus.Draft || b.Status == BatchStatus.ReadyToFile);
 
         var vendors = await Db.Vendors.Where(v => v.IsActive).ToListAsync();
         _vendorCount = vendors.Count;
@@ -227,8 +227,7 @@ else if (_vendorCount == 0)
         // Deadlines apply to finished-but-unsubmitted work.
         _dueSoon = await Db.FilingBatches
             .Where(b => b.Status == BatchStatus.Draft
-                     || b.Status == BatchStatus.Validated
-                     || b.Status == BatchStatus.Exported)
+                     || b.Status == BatchStatus.ReadyToFile)
             .ToListAsync();
     }
 }

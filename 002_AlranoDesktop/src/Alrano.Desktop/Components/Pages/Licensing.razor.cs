@@ -29,7 +29,7 @@ namespace Alrano.Desktop.Components.Pages
             _message = status.Message;
             _messageClass = status.State switch
             {
-                LicenseState.Licensed => "alert-success",
+                LicenseState.Valid => "alert-success",
                 LicenseState.Expired => "alert-warning",
                 _ => "alert-danger"
             };
@@ -49,9 +49,9 @@ namespace Alrano.Desktop.Components.Pages
 
         private static string Heading(LicenseStatus status) => status.State switch
         {
-            LicenseState.Licensed => "Licensed",
+            LicenseState.Valid => "Licensed",
             LicenseState.Expired => "License expired",
-            LicenseState.None => "No license",
+            LicenseState.Missing => "No license",
             _ => "License problem"
         };
 
@@ -180,7 +180,7 @@ namespace Alrano.Desktop.Components.Pages
             builder.AddMarkupContent(67, "\n                        Install this key\n                    ");
             builder.CloseElement();
 
-            if (status.State != LicenseState.None)
+            if (status.State != LicenseState.Missing)
             {
                 builder.OpenElement(68, "button");
                 builder.AddAttribute(69, "class", "btn btn-outline-secondary btn-sm");
