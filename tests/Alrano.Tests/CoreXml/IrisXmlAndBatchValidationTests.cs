@@ -2,6 +2,7 @@ using System.Xml.Linq;
 using Alrano.Core.Domain;
 using Alrano.Core.Iris;
 using Alrano.Core.Validation;
+using Alrano.Tests.Core;
 
 namespace Alrano.Tests.CoreXml;
 
@@ -24,35 +25,20 @@ public class IrisXmlAndBatchValidationTests
         SoftwareId = "25A0001234",
     };
 
-    static Issuer NewIssuer(string tin = "41-2345678") => new()
+    static Issuer NewIssuer(string tin = "41-2345678")
     {
-        Name = "Acme Widgets Inc",
-        Tin = tin,
-        TinType = TinType.Ein,
-        AddressLine1 = "100 Market St",
-        City = "Salem",
-        State = "OR",
-        PostalCode = "97301",
-        CountryCode = "US",
-    };
+        var issuer = CoreJobTests.Payer();
+        issuer.Tin = tin;
+        return issuer;
+    }
 
-    static FormRecord NewRecord(int sequence, string name, string tin, TinType tinType, decimal amount) => new()
+    static FormRecord NewRecord(int sequence, string name, string tin, TinType tinType, decimal amount)
     {
-        Id = Guid.NewGuid(),
-        RecordSequence = sequence,
-        NonemployeeCompensation = amount,
-        Recipient = new RecipientSnapshot
-        {
-            Name = name,
-            Tin = tin,
-            TinType = tinType,
-            AddressLine1 = "22 Oak Ave",
-            City = "Eugene",
-            State = "OR",
-            PostalCode = "97401",
-            CountryCode = "US",
-        },
-    };
+        var record = CoreJobTests.Nec(name, tin, amount);
+        record.RecordSequence = sequence;
+        record.Recipient.TinType = tinType;
+        return record;
+    }
 
     static FilingBatch NecBatch(Issuer issuer)
     {

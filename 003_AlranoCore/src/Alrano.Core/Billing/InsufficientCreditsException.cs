@@ -9,8 +9,6 @@ namespace Alrano.Core.Billing;
 public class InsufficientCreditsException(BillingMeter meter, int required, int available)
     : Exception($"This needs {required} {Units(meter)} and the account has {available}.")
 {
-    public BillingMeter Meter { get; } = meter;
-
     public int Required { get; } = required;
 
     public int Available { get; } = available;

@@ -1,5 +1,6 @@
 using Alrano.Core.Domain;
 using Alrano.Core.TinMatching;
+using Alrano.Core.Validation;
 using Alrano.Ui.Abstractions;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
@@ -113,7 +114,7 @@ namespace Alrano.Desktop.Components.Pages
                 foreach (var row in rows)
                 {
                     if (!byReference.TryGetValue(row.Reference, out var vendor)
-                        || new string((vendor.Tin ?? "").Where(char.IsAsciiDigit).ToArray()) != row.Tin)
+                        || TinValidator.Normalize(vendor.Tin) != row.Tin)
                     {
                         continue;
                     }
