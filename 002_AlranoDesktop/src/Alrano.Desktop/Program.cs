@@ -1,3 +1,4 @@
+using System.Globalization;
 using Alrano.Core.Domain;
 using Alrano.Core.Forms.Pdf;
 using Alrano.Core.Import;
@@ -11,6 +12,9 @@ using Alrano.Desktop.Services;
 using Alrano.Ui.Abstractions;
 using Microsoft.AspNetCore.Components.Authorization;
 using Microsoft.EntityFrameworkCore;
+
+// US returns, in dollars: the pages show and read amounts in US English, whatever the machine's locale.
+CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.GetCultureInfo("en-US");
 
 Directory.CreateDirectory(DesktopEnvironment.DataDirectory);
 Directory.CreateDirectory(DesktopEnvironment.LogDirectory);

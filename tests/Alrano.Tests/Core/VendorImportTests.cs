@@ -17,13 +17,13 @@ public class VendorImportTests
 
     static Stream Csv(string text) => new MemoryStream(Encoding.UTF8.GetBytes(text));
 
-    static Stream Workbook(string[][] sheetRows)
+    static Stream Workbook(string[][] sheetRows, int firstColumn = 1)
     {
         using var workbook = new XLWorkbook();
         var sheet = workbook.AddWorksheet("Vendors");
         for (var r = 0; r < sheetRows.Length; r++)
             for (var c = 0; c < sheetRows[r].Length; c++)
-                sheet.Cell(r + 1, c + 1).Value = sheetRows[r][c];
+                sheet.Cell(r + 1, c + firstColumn).Value = sheetRows[r][c];
         var stream = new MemoryStream();
         workbook.SaveAs(stream);
         stream.Position = 0;
@@ -31,13 +31,14 @@ public class VendorImportTests
     }
 
     [Theory]
-    [InlineData("vendors.csv")]
-    [InlineData("vendors.xlsx")]
-    public void Vendor_file_is_read_mapped_and_turned_into_vendors_and_amounts(string fileName)
+    [InlineData("vendors.csv", 1)]
+    [InlineData("vendors.xlsx", 1)]
+    [InlineData("vendors.xlsx", 2)]
+    public void Vendor_file_is_read_mapped_and_turned_into_vendors_and_amounts(string fileName, int firstColumn)
     {
         using var stream = fileName.EndsWith(".csv")
             ? Csv(string.Join("\n", Sheet.Select(row => string.Join(",", row.Select(v => v.Contains(',') ? $"\"{v}\"" : v)))))
-            : Workbook(Sheet);
+            : Workbook(Sheet, firstColumn);
 
         var file = new VendorFileReader().Read(stream, fileName);
         var map = VendorImportFields.AutoMap(file.Columns, FormType.Form1099NEC);
@@ -71,6 +72,19 @@ public class VendorImportTests
         Assert.All(rows, row => Assert.True(row.Amounts.TotalAmount > 0));
         var state = Assert.Single(rows[1].StateRecords);
         Assert.Equal((1, "ME"), (state.Sequence, state.State));
+    }
+
+    [Fact]
+    public void A_row_without_a_TIN_type_is_kept_and_flagged_for_review()
+    {
+        var file = new VendorFileReader().Read(Csv("Name,TIN,TIN type,Amount\nKim Lee,521-64-8037,,900"), "vendors.csv");
+        var map = VendorImportFields.AutoMap(file.Columns, FormType.Form1099NEC);
+
+        var row = new VendorRowMapper().Map(file.Rows[0], map, Guid.Empty, FormType.Form1099NEC);
+
+        Assert.False(row.HasErrors, string.Join("; ", row.Issues.Select(i => i.Code)));
+        Assert.Equal(("521648037", TinType.Unknown), (row.Vendor.Tin, row.Vendor.TinType));
+        Assert.Contains(row.Issues, i => i.Code == "ROW_TIN_TYPE_MISSING");
     }
 
     [Fact]

@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
+using Alrano.Core.Domain;
 using Alrano.Data;
 using Alrano.Desktop.Services;
 using Microsoft.EntityFrameworkCore;
@@ -11,7 +12,7 @@ namespace Alrano.Tests.Desktop;
 
 /// <summary>
 /// The real program, started as the README starts it, on a free loopback port with a data folder of its own
-/// (LocalApplicationData follows XDG_DATA_HOME on Linux).
+/// (LocalApplicationData follows XDG_DATA_HOME on Linux), on a machine whose locale is German.
 /// </summary>
 public sealed class RunningDesktop : IAsyncLifetime
 {
@@ -32,7 +33,7 @@ public sealed class RunningDesktop : IAsyncLifetime
         _process.StartInfo = new ProcessStartInfo("dotnet")
         {
             ArgumentList = { Path.Combine(AppContext.BaseDirectory, "Alrano.Desktop.dll"), $"--Port={port}" },
-            Environment = { ["XDG_DATA_HOME"] = DataHome },
+            Environment = { ["XDG_DATA_HOME"] = DataHome, ["LANG"] = "de_DE.UTF-8", ["LC_ALL"] = "de_DE.UTF-8" },
             RedirectStandardOutput = true,
             RedirectStandardError = true,
         };
@@ -139,6 +140,31 @@ public class DesktopStartTests(RunningDesktop desktop) : IClassFixture<RunningDe
         var organization = Assert.Single(db.Organizations);
         Assert.Contains(db.AuditEvents.IgnoreQueryFilters(),
             a => a.OrganizationId == organization.Id && a.UserId == LocalUser.DisplayName);
+    }
+
+    [Fact]
+    public async Task AmountsAreInDollarsWhateverTheMachinesLocale()
+    {
+        using (var db = desktop.OpenDatabase())
+        {
+            var organizationId = db.Organizations.Single().Id;
+            var vendor = new Vendor { OrganizationId = organizationId, Name = "Kim Lee", Tin = "521648037", TinType = TinType.Ssn };
+            var batch = new FilingBatch
+            {
+                OrganizationId = organizationId, Name = "2025 1099-NEC", TaxYear = 2025, FormType = FormType.Form1099NEC,
+                Issuer = new Issuer { OrganizationId = organizationId, Name = "Acme Widgets Inc", Tin = "412345678", TinType = TinType.Ein },
+            };
+            batch.Records.Add(new FormRecord
+            {
+                OrganizationId = organizationId, Vendor = vendor, Recipient = RecipientSnapshot.From(vendor), NonemployeeCompensation = 1234.56m,
+            });
+            db.Add(batch);
+            db.SaveChanges();
+        }
+
+        var html = await desktop.Http.GetStringAsync("filings");
+
+        Assert.Contains("$1,235", html);
     }
 
     [Fact]

@@ -62,6 +62,15 @@ public class TinMatchingPageTests : BunitContext
         Assert.NotNull(saved.TinMatchedUtc);
         Assert.True(saved.TinMatchIsCurrent);
         Assert.Null(check.Vendors.Single(v => v.Id == bob.Id).TinMatchOutcome);
+
+        // Renamed since the file was sent: the answer was not given for this name, and the old one no longer holds.
+        check.Vendors.Single(v => v.Id == ann.Id).Name = "Ann Lee Holdings LLC";
+        check.SaveChanges();
+        var renamed = Render<TinMatching>();
+        renamed.WaitForAssertion(() => Assert.Contains("Not checked", renamed.Find("tbody").TextContent));
+        renamed.FindComponent<InputFile>().UploadFiles(InputFileContent.CreateFromText(line + ";0\r\n", "results.txt"));
+        renamed.WaitForAssertion(() => Assert.Contains("0 vendor(s) updated", renamed.Markup));
+        Assert.Equal(TinMatchOutcome.Mismatch, check.Vendors.AsNoTracking().Single(v => v.Id == ann.Id).TinMatchOutcome);
     }
 
     private AppDbContext Fresh() =>

@@ -74,6 +74,30 @@ public class PayerPagesTests : PageTest
     }
 
     [Fact]
+    public void An_edit_left_unsaved_on_one_page_is_not_shown_or_saved_by_the_next()
+    {
+        var issuer = Seed(NewIssuer());
+        var other = NewIssuer();
+        (other.Name, other.Tin) = ("Beta Holdings LLC", "077654321");
+        Seed(other);
+        var cancelled = Render<PayerEdit>(p => p.Add(x => x.Id, issuer.Id));
+        cancelled.WaitForAssertion(() => cancelled.Find("form"));
+        Field(cancelled, "Legal name").Change("Acme NOT SAVED");
+
+        var list = Render<Payers>();
+        list.WaitForAssertion(() => Assert.Contains("Acme Widgets Inc", list.Find("tbody").TextContent));
+        var edit = Render<PayerEdit>(p => p.Add(x => x.Id, other.Id));
+        edit.WaitForAssertion(() => edit.Find("form"));
+        Field(edit, "Phone").Change("503-555-0199");
+        edit.Find("form").Submit();
+
+        edit.WaitForAssertion(() => Assert.EndsWith("/payers", Uri));
+        using var db = Fresh();
+        Assert.Equal("Acme Widgets Inc", db.Issuers.Single(i => i.Id == issuer.Id).Name);
+        Assert.Equal("503-555-0199", db.Issuers.Single(i => i.Id == other.Id).Phone);
+    }
+
+    [Fact]
     public void A_page_whose_load_throws_shows_the_message_instead()
     {
         var cut = Render<PayerEdit>(p => p.Add(x => x.Id, Guid.NewGuid()));

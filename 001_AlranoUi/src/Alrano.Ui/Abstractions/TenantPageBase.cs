@@ -31,7 +31,15 @@ public abstract class TenantPageBase : ComponentBase
     /// <summary>Reads what the page shows. Whatever it throws becomes <see cref="LoadError"/>.</summary>
     protected abstract Task LoadAsync();
 
-    protected override Task OnParametersSetAsync() => ReloadAsync();
+    /// <summary>
+    /// A page starts from what the database holds: what an earlier page changed and did not save
+    /// (cancelled, or refused) is dropped here, before the page and its services read anything.
+    /// </summary>
+    protected override Task OnParametersSetAsync()
+    {
+        Db.ChangeTracker.Clear();
+        return ReloadAsync();
+    }
 
     /// <summary>Runs <see cref="LoadAsync"/> again, after the page changed something.</summary>
     protected async Task ReloadAsync()

@@ -75,7 +75,8 @@ public class VendorRowMapper
             issues.Add(ValidationIssue.Error("ROW_NAME_MISSING", "Name", "This row has no recipient name."));
         }
 
-        issues.AddRange(TinValidator.Validate(tinRaw, tinType, "Tin", false));
+        // A blank or unrecognized type was flagged above as a warning: the row is kept, and the type is set before filing.
+        issues.AddRange(TinValidator.Validate(tinRaw, tinType, "Tin", false).Where(i => i.Code != "TIN_TYPE_MISSING"));
 
         return vendor;
     }

@@ -85,7 +85,7 @@ namespace Alrano.Desktop.Components.Pages
         }
 
         // Each results line carries the reference the file gave the vendor; a line is only
-        // recorded while the vendor still has the TIN it was checked under.
+        // recorded while the vendor still has the TIN and name it was checked under.
         private async Task OnResultsSelectedAsync(InputFileChangeEventArgs e)
         {
             _isWorking = true;
@@ -114,7 +114,8 @@ namespace Alrano.Desktop.Components.Pages
                 foreach (var row in rows)
                 {
                     if (!byReference.TryGetValue(row.Reference, out var vendor)
-                        || TinValidator.Normalize(vendor.Tin) != row.Tin)
+                        || TinValidator.Normalize(vendor.Tin) != row.Tin
+                        || BulkTinMatchFile.SanitizeName(vendor.Name) != row.Name)
                     {
                         continue;
                     }
@@ -128,7 +129,7 @@ namespace Alrano.Desktop.Components.Pages
                 await Db.SaveChangesAsync();
 
                 _message = $"{updated} vendor(s) updated from {rows.Count} result line(s)."
-                    + (updated < rows.Count ? " The other lines match no vendor here with that TIN." : "");
+                    + (updated < rows.Count ? " The other lines match no vendor here with that TIN and name." : "");
                 _messageCss = updated == 0 ? "alert-warning" : "alert-success";
             }
             catch (Exception ex)
@@ -142,7 +143,7 @@ namespace Alrano.Desktop.Components.Pages
             }
         }
 
-        private static string Describe(Vendor vendor) => vendor.TinMatchOutcome is { } outcome
+        private static string Describe(Vendor vendor) => vendor.TinMatchIsCurrent && vendor.TinMatchOutcome is { } outcome
             ? TinMatchResult.From((int)outcome, vendor.TinMatchedUtc ?? DateTimeOffset.MinValue).Message
             : "Not checked";
 

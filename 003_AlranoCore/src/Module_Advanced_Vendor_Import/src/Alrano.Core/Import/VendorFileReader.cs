@@ -113,7 +113,8 @@ public class VendorFileReader
             var values = new Dictionary<string, string?>(StringComparer.OrdinalIgnoreCase);
             for (var i = 0; i < headers.Count; i++)
             {
-                var cell = excelRow.Cell(header.FirstCell().Address.ColumnNumber + i);
+                // A range row counts its cells from the range's first column, not the sheet's.
+                var cell = excelRow.Cell(i + 1);
                 values[headers[i]] = Blank(cell.GetFormattedString());
             }
 
