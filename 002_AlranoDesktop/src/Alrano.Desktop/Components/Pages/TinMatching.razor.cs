@@ -232,7 +232,7 @@ namespace Alrano.Desktop.Components.Pages
                 builder.AddContent(41, Describe(vendor));
                 builder.CloseElement();
                 builder.OpenElement(42, "td");
-                builder.AddContent(43, vendor.TinMatchedUtc?.ToLocalTime().ToString("d"));
+                builder.AddContent(43, vendor.TinMatchIsCurrent ? vendor.TinMatchedUtc?.ToLocalTime().ToString("d") : null);
                 builder.CloseElement();
                 builder.CloseElement();
             }
