@@ -959,7 +959,7 @@ public static class FormBoxLayout
     {
         FormType.Form1099INT => false,
         FormType.Form1099DIV => false,
-        FormType.Form1099B => false,
+        FormType.Form1099B or FormType.Form1099DA => false,
         FormType.Form1099G => false,
         FormType.Form1099OID => false,
         FormType.Form1099K => false,
