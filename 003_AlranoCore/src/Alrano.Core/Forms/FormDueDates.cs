@@ -34,7 +34,6 @@ public static class FormDueDates
         var january31 = On(1, 31);
         var february15 = On(2, 15);
         var may31 = On(5, 31);
-        var february28 = On(2, 28);
 
         return form switch
         {
@@ -59,7 +58,7 @@ public static class FormDueDates
                 new FormDeadlines(march31, january31, Note: "A clearing organization's copy is due 5 January."),
 
             FormType.Form1099QA or FormType.Form1098Q =>
-                new FormDeadlines(february28, january31),
+                new FormDeadlines(march31, january31),
 
             // Contribution forms are filed with the IRS by 31 May.
             FormType.Form5498 =>
