@@ -254,10 +254,18 @@ public class StatementPdfRenderer
         }
 
         double lineY = y + 26;
+        double leading = 10.5;
+        if (lines.Count > 5)
+        {
+            // Start higher and tighten the spacing so every line stays inside the box.
+            lineY = y + 17;
+            leading = Math.Min(10.5, (74 - 4 - 17) / (double)(lines.Count - 1));
+        }
+
         foreach (var (text, font) in lines)
         {
             gfx.DrawString(text, font, XBrushes.Black, new XPoint(Margin + 4, lineY));
-            lineY += 10.5;
+            lineY += leading;
         }
 
         return y + 74;
