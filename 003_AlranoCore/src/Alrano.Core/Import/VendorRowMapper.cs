@@ -88,7 +88,11 @@ public class VendorRowMapper
             // "EIN (Employer Identification Number)" and " ein, business" should both read as an EIN.
             // The letters are what matter; people put whatever dash or spacing they like around them,
             // and the number of spaces varies too, so reassemble the word from the letters alone.
+            // When the whole does not match, the leading word is tried on its own, unless it is a lone
+            // letter: the "S" of "S Corp" is not an SSN.
             var letters = new string([.. raw.Where(char.IsLetter)]).ToUpperInvariant();
+            var firstWord = new string([.. raw.SkipWhile(c => !char.IsLetter(c)).TakeWhile(char.IsLetter)]).ToUpperInvariant();
+            retry:
             switch (letters)
             {
                 case "EIN" or "LLC" or "FEIN" or "CORP" or "BUSINESS" or "CORPORATION" or "COMPANY" or "E":
@@ -100,6 +104,11 @@ public class VendorRowMapper
                 case "ATIN" or "A":
                     return TinType.Atin;
                 default:
+                    if (firstWord.Length > 1 && firstWord != letters)
+                    {
+                        letters = firstWord;
+                        goto retry;
+                    }
                     issues.Add(ValidationIssue.Warning(
                         "ROW_TIN_TYPE_UNRECOGNIZED",
                         "TinType",
