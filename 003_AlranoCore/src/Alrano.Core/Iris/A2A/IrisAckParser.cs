@@ -117,9 +117,10 @@ public static class IrisAckParser
     private static IrisAckError ParseError(XElement group)
     {
         var xpath = FindValue(group, "ElementPathTxt");
-        // The RecordId is looked up within the enclosing element, falling back to the record index
+        // The RecordId is looked up within the enclosing record result group, falling back to the record index
         // carried in the element path.
-        var recordId = FindValue(group.Parent, "RecordId") ?? ExtractRecordIdFromXPath(xpath);
+        var enclosingRecord = group.Ancestors().FirstOrDefault(a => a.Name.LocalName == "RecordResultGrp");
+        var recordId = FindValue(enclosingRecord, "RecordId") ?? ExtractRecordIdFromXPath(xpath);
 
         var value = FindValue(group, "ErrorMessageTxt");
         var detail = FindValue(group, "ErrorValueTxt");
