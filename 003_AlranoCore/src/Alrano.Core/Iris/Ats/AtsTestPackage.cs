@@ -91,7 +91,8 @@ public static class AtsTestPackage
 
         // One manifest names one correction type for every form in the file, so
         // correcting two different forms is two transmissions, as for any batch.
-        var issuer = BuildIssuer(1);
+        var position = int.TryParse(submissionId, out var parsed) ? parsed : CombinedFilingSubmission;
+        var issuer = BuildIssuer(position);
         var batch = new FilingBatch
         {
             Name = "ATS correction — " + FormName(FormType.Form1099NEC),
@@ -102,7 +103,7 @@ public static class AtsTestPackage
             CorrectionType = CorrectionType.CorrectedType1,
         };
 
-        var record = BuildRecord(FormType.Form1099NEC, 1, recordId, batch);
+        var record = BuildRecord(FormType.Form1099NEC, position, recordId, batch);
         record.CorrectionType = CorrectionType.CorrectedType1;
         record.CorrectsUniqueRecordId = $"{acceptedReceiptId}|{submissionId}|{recordId}";
         record.RecordSequence = 1;
