@@ -224,7 +224,9 @@ public static class VendorImportFields
 
     /// <summary>The fields that apply to <paramref name="formType"/> — amount fields follow the form.</summary>
     public static IEnumerable<VendorImportField> ForForm(FormType formType) =>
-        All.Where(f => f.Group switch
+        All.Where(f => (f.Key == FederalIncomeTaxWithheld && formType is FormType.Form1099MISC or FormType.Form1099INT)
+            || (f.Key == DirectSalesIndicator && formType == FormType.Form1099MISC)
+            || f.Group switch
         {
             FieldGroup.NecAmounts => formType == FormType.Form1099NEC,
             FieldGroup.MiscAmounts => formType == FormType.Form1099MISC,
@@ -267,8 +269,12 @@ public static class VendorImportFields
 
         // Secondary pass, only for fields still unmapped: an alias of at least four
         // characters found anywhere inside a column name that is still free. Another form's
-        // generic aliases ("box1", "amount") would otherwise take this form's columns.
-        foreach (var field in (formType is { } form ? ForForm(form) : All).Where(f => !map.ContainsKey(f.Key)))
+        // generic aliases ("box1", "amount") would otherwise take this form's columns, so the
+        // fields shared from the NEC group come after this form's own.
+        IEnumerable<VendorImportField> candidates = formType is { } form
+            ? ForForm(form).OrderBy(f => f.Group == FieldGroup.NecAmounts && form != FormType.Form1099NEC)
+            : All;
+        foreach (var field in candidates.Where(f => !map.ContainsKey(f.Key)))
         {
             var match = normalized.FirstOrDefault(c =>
                 !taken.Contains(c.Original) &&
