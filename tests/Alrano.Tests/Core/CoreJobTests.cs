@@ -141,6 +141,7 @@ public class CoreJobTests
     [InlineData(FormType.Form1099NEC, "2026-02-02", "2026-02-02")]
     [InlineData(FormType.Form1099MISC, "2026-03-31", "2026-02-02")]
     [InlineData(FormType.Form5498, "2026-06-01", "2026-02-02")]
+    [InlineData(FormType.Form1099QA, "2026-03-31", "2026-02-02")]
     [InlineData(FormType.Form1098F, null, null)]
     public void Due_dates_move_off_weekends_and_may_be_absent(FormType form, string? file, string? furnish)
     {
@@ -234,6 +235,10 @@ public class CoreJobTests
                     <ElementPathTxt>/IRTransmission/Form1099NECDetail[2]/RecipientTIN</ElementPathTxt>
                   </ErrorInformationGrp>
                 </RecordResultGrp>
+                <ErrorInformationGrp>
+                  <ErrorMessageCd>F1099NEC-900</ErrorMessageCd>
+                  <ErrorMessageTxt>Payer name control does not match</ErrorMessageTxt>
+                </ErrorInformationGrp>
               </SubmissionResultGrp>
             </AcknowledgementResponse>
             """;
@@ -243,8 +248,10 @@ public class CoreJobTests
         Assert.Equal(TransmissionStatus.AcceptedWithErrors, result.Status);
         Assert.False(result.IsPending);
         Assert.Equal((1, 1), (result.AcceptedRecordCount, result.RejectedRecordCount));
-        var error = Assert.Single(result.Errors);
+        Assert.Equal(2, result.Errors.Count);
+        var error = result.Errors[0];
         Assert.Equal(("F1099NEC-502", "2", ValidationSeverity.Error), (error.RuleCode, error.RecordId, error.Severity));
+        Assert.Equal(("F1099NEC-900", null), (result.Errors[1].RuleCode, result.Errors[1].RecordId));
         Assert.Equal(ack, result.RawResponse);
     }
 

@@ -70,6 +70,7 @@ public class VendorImportTests
         Assert.Equal(2, rows.Count);
         Assert.All(rows, row => Assert.Empty(row.Issues));
         Assert.All(rows, row => Assert.True(row.Amounts.TotalAmount > 0));
+        Assert.Contains(VendorImportFields.FederalIncomeTaxWithheld, map.Keys);
         var state = Assert.Single(rows[1].StateRecords);
         Assert.Equal((1, "ME"), (state.Sequence, state.State));
     }
@@ -85,6 +86,20 @@ public class VendorImportTests
         Assert.False(row.HasErrors, string.Join("; ", row.Issues.Select(i => i.Code)));
         Assert.Equal(("521648037", TinType.Unknown), (row.Vendor.Tin, row.Vendor.TinType));
         Assert.Contains(row.Issues, i => i.Code == "ROW_TIN_TYPE_MISSING");
+    }
+
+    [Theory]
+    [InlineData("EIN (Employer Identification Number)", TinType.Ein, null)]
+    [InlineData("S Corp", TinType.Unknown, "ROW_TIN_TYPE_UNRECOGNIZED")]
+    public void A_TIN_type_is_read_from_its_leading_word_but_not_from_a_lone_letter(string written, TinType expected, string? warning)
+    {
+        var file = new VendorFileReader().Read(Csv($"Name,TIN,TIN type,Amount\nShore Supply LLC,41-2345678,{written},900"), "vendors.csv");
+        var map = VendorImportFields.AutoMap(file.Columns, FormType.Form1099NEC);
+
+        var row = new VendorRowMapper().Map(file.Rows[0], map, Guid.Empty, FormType.Form1099NEC);
+
+        Assert.Equal(expected, row.Vendor.TinType);
+        Assert.Equal(warning, row.Issues.SingleOrDefault()?.Code);
     }
 
     [Fact]
