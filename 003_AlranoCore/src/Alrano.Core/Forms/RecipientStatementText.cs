@@ -34,11 +34,11 @@ public static class RecipientStatementText
     /// </summary>
     public static IReadOnlyList<StatementParagraph> InstructionsFor(FormType formType, int taxYear)
     {
-        var act277 = FormBoxLayout.UsesTipAndOvertimeRevision(taxYear);
+        var tipAndOvertimeRevision = FormBoxLayout.UsesTipAndOvertimeRevision(taxYear);
         return formType switch
         {
-            FormType.Form1099NEC => act277 ? NecInstructions : Nec2025Instructions,
-            FormType.Form1099MISC => act277 ? MiscInstructions : Misc2025Instructions,
+            FormType.Form1099NEC => tipAndOvertimeRevision ? NecInstructions : Nec2025Instructions,
+            FormType.Form1099MISC => tipAndOvertimeRevision ? MiscInstructions : Misc2025Instructions,
             FormType.Form1099INT => IntInstructions,
             FormType.Form1099DIV => DivInstructions,
             FormType.Form1099R => RInstructions,

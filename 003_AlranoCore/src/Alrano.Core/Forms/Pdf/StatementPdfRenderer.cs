@@ -287,26 +287,26 @@ public class StatementPdfRenderer
         Caption(gfx, "ACCOUNT NUMBER", Margin + 4, y + 7, cell - 8);
         gfx.DrawString(record.Recipient.AccountNumber ?? string.Empty, _value, XBrushes.Black, new XPoint(Margin + 4, y + 19));
 
-        int cell2 = 1;
+        int nextCell = 1;
         if (hasSecondTin)
         {
-            Caption(gfx, "2ND TIN NOT.", Margin + cell2 * cell + 4, y + 7, cell - 8);
-            gfx.DrawString(record.Recipient.SecondTinNotice ? "X" : string.Empty, _value, XBrushes.Black, new XPoint(Margin + cell2 * cell + 4, y + 19));
-            cell2++;
+            Caption(gfx, "2ND TIN NOT.", Margin + nextCell * cell + 4, y + 7, cell - 8);
+            gfx.DrawString(record.Recipient.SecondTinNotice ? "X" : string.Empty, _value, XBrushes.Black, new XPoint(Margin + nextCell * cell + 4, y + 19));
+            nextCell++;
         }
 
         if (hasFatca)
         {
-            Caption(gfx, "FATCA FILING REQUIREMENT", Margin + cell2 * cell + 4, y + 7, cell - 8);
-            gfx.DrawString(record.FatcaFilingRequirement ? "X" : string.Empty, _value, XBrushes.Black, new XPoint(Margin + cell2 * cell + 4, y + 19));
-            cell2++;
+            Caption(gfx, "FATCA FILING REQUIREMENT", Margin + nextCell * cell + 4, y + 7, cell - 8);
+            gfx.DrawString(record.FatcaFilingRequirement ? "X" : string.Empty, _value, XBrushes.Black, new XPoint(Margin + nextCell * cell + 4, y + 19));
+            nextCell++;
         }
 
         if (corrected)
         {
             string label = record.CorrectionType == CorrectionType.Void ? "VOID" : "CORRECTED";
-            Caption(gfx, label, Margin + cell2 * cell + 4, y + 7, cell - 8);
-            gfx.DrawString("X", _valueBold, XBrushes.Black, new XPoint(Margin + cell2 * cell + 4, y + 19));
+            Caption(gfx, label, Margin + nextCell * cell + 4, y + 7, cell - 8);
+            gfx.DrawString("X", _valueBold, XBrushes.Black, new XPoint(Margin + nextCell * cell + 4, y + 19));
         }
 
         return y + 26;

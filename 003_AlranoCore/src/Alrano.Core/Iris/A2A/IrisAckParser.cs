@@ -122,12 +122,12 @@ public static class IrisAckParser
         var enclosingRecord = group.Ancestors().FirstOrDefault(a => a.Name.LocalName == "RecordResultGrp");
         var recordId = FindValue(enclosingRecord, "RecordId") ?? ExtractRecordIdFromXPath(xpath);
 
-        var value = FindValue(group, "ErrorMessageTxt");
-        var detail = FindValue(group, "ErrorValueTxt");
-        var message = value;
-        if (!string.IsNullOrWhiteSpace(detail) && !string.IsNullOrWhiteSpace(value))
+        var errorText = FindValue(group, "ErrorMessageTxt");
+        var errorValue = FindValue(group, "ErrorValueTxt");
+        var message = errorText;
+        if (!string.IsNullOrWhiteSpace(errorValue) && !string.IsNullOrWhiteSpace(errorText))
         {
-            message = $"{value} (value: {detail})";
+            message = $"{errorText} (value: {errorValue})";
         }
 
         return new IrisAckError(

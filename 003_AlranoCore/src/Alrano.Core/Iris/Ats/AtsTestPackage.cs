@@ -197,23 +197,23 @@ public static class AtsTestPackage
     // boxes and some withholding, and every record carries one state slice.
     static void ApplyAmounts(FormRecord record, FormType formType, int sequence)
     {
-        var baseCents = 1000m + sequence * 137m;
+        var baseAmount = 1000m + sequence * 137m;
 
         switch (formType)
         {
             case FormType.Form1099NEC:
-                record.NonemployeeCompensation = Round(baseCents * 12m);
-                record.FederalIncomeTaxWithheld = Round(baseCents * 12m * 0.10m);
+                record.NonemployeeCompensation = Round(baseAmount * 12m);
+                record.FederalIncomeTaxWithheld = Round(baseAmount * 12m * 0.10m);
                 break;
             case FormType.Form1099MISC:
-                record.Rents = Round(baseCents * 6m);
-                record.OtherIncome = Round(baseCents * 1m);
-                record.FederalIncomeTaxWithheld = Round(baseCents * 0.07m);
+                record.Rents = Round(baseAmount * 6m);
+                record.OtherIncome = Round(baseAmount * 1m);
+                record.FederalIncomeTaxWithheld = Round(baseAmount * 0.07m);
                 break;
             case FormType.Form1099INT:
-                record.InterestIncome = Round(baseCents * 0.8m);
-                record.EarlyWithdrawalPenalty = Round(baseCents * 0.05m);
-                record.FederalIncomeTaxWithheld = Round(baseCents * 0.8m * 0.06m);
+                record.InterestIncome = Round(baseAmount * 0.8m);
+                record.EarlyWithdrawalPenalty = Round(baseAmount * 0.05m);
+                record.FederalIncomeTaxWithheld = Round(baseAmount * 0.8m * 0.06m);
                 break;
         }
 
@@ -225,8 +225,8 @@ public static class AtsTestPackage
             State = "CA",
             PayerStateNumber = "CA-ATS-0001",
             // A 1099-INT state slice carries no state income, so it is left null.
-            StateIncome = formType == FormType.Form1099INT ? null : Round(baseCents * 2m),
-            StateTaxWithheld = Round(baseCents * 0.02m),
+            StateIncome = formType == FormType.Form1099INT ? null : Round(baseAmount * 2m),
+            StateTaxWithheld = Round(baseAmount * 0.02m),
         });
     }
 
@@ -315,13 +315,13 @@ public static class AtsTestPackage
             }
             else
             {
-                var participatesIn = combinedSubmissions[0].Batch.Records
+                var nonParticipatingStates = combinedSubmissions[0].Batch.Records
                     .SelectMany(r => r.StateRecords).Select(s => s.State).Distinct().Where(s => !Validation.ReferenceData.ParticipatesInCombinedFiling(s)).ToList();
 
-                if (participatesIn.Count > 0)
+                if (nonParticipatingStates.Count > 0)
                 {
                     problems.Add(
-                        "The CF/SF submission reports to " + string.Join(", ", participatesIn) +
+                        "The CF/SF submission reports to " + string.Join(", ", nonParticipatingStates) +
                         ", which the IRS does not forward to. A test filing the program would not act on proves nothing.");
                 }
             }

@@ -73,7 +73,7 @@ public class VendorFileReader
             // A field that can't be read comes out empty; it must not throw the whole import away.
             var values = new Dictionary<string, string?>(StringComparer.OrdinalIgnoreCase);
             for (var i = 0; i < headers.Count; i++)
-                values[headers[i]] = csv.TryGetField(i, out string? value) ? Blank(value) : null;
+                values[headers[i]] = csv.TryGetField(i, out string? value) ? NullIfBlank(value) : null;
 
             if (values.Values.All(string.IsNullOrWhiteSpace))
                 continue;
@@ -115,7 +115,7 @@ public class VendorFileReader
             {
                 // A range row counts its cells from the range's first column, not the sheet's.
                 var cell = excelRow.Cell(i + 1);
-                values[headers[i]] = Blank(cell.GetFormattedString());
+                values[headers[i]] = NullIfBlank(cell.GetFormattedString());
             }
 
             if (values.Values.All(string.IsNullOrWhiteSpace))
@@ -157,6 +157,6 @@ public class VendorFileReader
         return headers;
     }
 
-    private static string? Blank(string? value) =>
+    private static string? NullIfBlank(string? value) =>
         string.IsNullOrWhiteSpace(value) ? null : value.Trim();
 }

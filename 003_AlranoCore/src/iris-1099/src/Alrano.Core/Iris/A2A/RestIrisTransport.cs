@@ -195,7 +195,7 @@ public sealed class RestIrisTransport : IIrisTransport
         // Prefer the IRS's own words over the status line.
         var fromBody = ReadErrorResponse(TryParse(body)) ?? Trim(body);
 
-        var status_hint = status switch
+        var statusHint = status switch
         {
             System.Net.HttpStatusCode.Unauthorized or System.Net.HttpStatusCode.Forbidden
                 => "The IRS rejected our credentials rather than the returns. The access token, the API Client ID's consent, or the TCC's status is the place to look.",
@@ -211,7 +211,7 @@ public sealed class RestIrisTransport : IIrisTransport
         };
 
         var headline = $"The IRS returned HTTP {(int)status} ({status}).";
-        return string.Join(" ", new[] { headline, status_hint, fromBody }.Where(s => !string.IsNullOrWhiteSpace(s)));
+        return string.Join(" ", new[] { headline, statusHint, fromBody }.Where(s => !string.IsNullOrWhiteSpace(s)));
     }
 
     /// <summary>
