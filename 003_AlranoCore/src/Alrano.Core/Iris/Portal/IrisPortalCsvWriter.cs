@@ -25,15 +25,12 @@ public class IrisPortalCsvWriter
         var columns = IrisPortalCsvColumns.For(batch.FormType, batch.TaxYear, batch.BrokerVariant);
         var chunks = records.Chunk(MaxRowsPerFile).ToList();
 
-        var files = new List<PortalCsvFile>();
-        files.AddRange(chunks.Select((chunk, index) => new PortalCsvFile(
+        return chunks.Select((chunk, index) => new PortalCsvFile(
             BuildFileName(batch, issuer, index + 1, chunks.Count),
             BuildCsv(columns, chunk, issuer, batch.TaxYear),
             chunk.Length,
             index + 1,
-            chunks.Count)));
-
-        return files;
+            chunks.Count)).ToList();
     }
 
     private static void RefuseCorrections(IReadOnlyList<FormRecord> records)
