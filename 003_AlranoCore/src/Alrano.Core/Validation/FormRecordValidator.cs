@@ -524,7 +524,7 @@ public class FormRecordValidator
             if (record.CashTips is > 0)
                 result.Error("BOX_WRONG_YEAR", nameof(FormRecord.CashTips),
                     $"Cash tips are not reportable for tax year {taxYear}. The box arrived " +
-                    $"with the December 2026 revision, first used for tax year {2026}.");
+                    $"with the December 2026 revision, first used for tax year {FormBoxLayout.FirstTipAndOvertimeTaxYear}.");
             if (record.QualifiedOvertimeCompensation is > 0)
                 result.Error("BOX_WRONG_YEAR", nameof(FormRecord.QualifiedOvertimeCompensation),
                     $"Overtime compensation is not reportable for tax year {taxYear}.");
