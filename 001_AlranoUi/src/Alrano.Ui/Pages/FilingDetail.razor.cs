@@ -453,7 +453,7 @@ public class FilingDetail : TenantPageBase
                 builder.OpenElement(192, "p");
                 builder.AddAttribute(193, "class", "small mb-2");
                 builder.AddMarkupContent(194, "The portal accepts ");
-                builder.AddContent(195, 250);
+                builder.AddContent(195, IrisPortalCsvColumns.MaxRecordsPerFile);
                 builder.AddMarkupContent(196, " records per file, so this batch was split into ");
                 builder.AddContent(197, _csvFiles.Count);
                 builder.AddMarkupContent(198, ". Upload each one; together they are the whole batch.");

@@ -212,10 +212,10 @@ public class StatementDeliveryService
 
         consent.Status = ConsentStatus.Given;
         consent.ProvedAccess = true;
-        consent.DisclosureVersion = "2026-09";
+        consent.DisclosureVersion = ConsentDisclosures.Version;
         consent.AnsweredUtc = DateTimeOffset.UtcNow;
-        consent.AnsweredFromIp = Trim(fromIp, 45);
-        consent.AnsweredUserAgent = Trim(userAgent, 300);
+        consent.AnsweredFromIp = Truncate(fromIp, 45);
+        consent.AnsweredUserAgent = Truncate(userAgent, 300);
 
         // One answer, then it is no longer the mailbox that answers for this address.
         consent.Token = null;
@@ -236,8 +236,8 @@ public class StatementDeliveryService
 
         consent.Status = ConsentStatus.Declined;
         consent.AnsweredUtc = DateTimeOffset.UtcNow;
-        consent.AnsweredFromIp = Trim(fromIp, 45);
-        consent.AnsweredUserAgent = Trim(userAgent, 300);
+        consent.AnsweredFromIp = Truncate(fromIp, 45);
+        consent.AnsweredUserAgent = Truncate(userAgent, 300);
         consent.Token = null;
         consent.TokenExpiresUtc = null;
 
@@ -500,7 +500,7 @@ public class StatementDeliveryService
                        ?? throw new DeliveryBlockedException("That statement was not sent from here.");
 
         delivery.Status = DeliveryStatus.Undeliverable;
-        delivery.Note = Trim(reason, 200);
+        delivery.Note = Truncate(reason, 200);
 
         await db.SaveChangesAsync(cancellationToken);
         logger.LogWarning(
@@ -547,6 +547,6 @@ public class StatementDeliveryService
             .TrimEnd('=');
     }
 
-    private static string? Trim(string? value, int length) =>
+    private static string? Truncate(string? value, int length) =>
         string.IsNullOrWhiteSpace(value) ? null : value.Length > length ? value[..length] : value;
 }

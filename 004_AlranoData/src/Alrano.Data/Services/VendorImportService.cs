@@ -37,9 +37,9 @@ public class VendorImportService
         Guid organizationId, FormType? formType = null, CancellationToken cancellationToken = default)
     {
         // The file itself is not kept, so the size has to be judged here.
-        if (fileSizeBytes > 25L * 1024 * 1024)
+        if (fileSizeBytes > VendorFileReader.MaxFileSizeBytes)
             throw new FileReadException(
-                $"The file is {fileSizeBytes / 1024 / 1024} MB. The limit is {25L} MB.");
+                $"The file is {fileSizeBytes / 1024 / 1024} MB. The limit is {VendorFileReader.MaxFileSizeBytes / 1024 / 1024} MB.");
 
         var parsed = _reader.Read(stream, fileName);
 
