@@ -5,7 +5,7 @@ namespace Alrano.Data.Services;
 /// <summary>
 /// What a send is about to do - counted out before anything is sent.
 ///
-/// Section 3.5.3: a send reports what it did per-payee (sent / already sent
+/// A send reports what it did per-payee (sent / already sent
 /// this year / skipped - no consent), and that means the preview has to be
 /// computed before the send, not reconstructed from the results afterwards.
 /// </summary>

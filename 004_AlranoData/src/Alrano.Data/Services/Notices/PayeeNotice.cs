@@ -2,7 +2,7 @@ namespace Alrano.Data.Services;
 
 /// <summary>
 /// The notice record for one payee. The model holds exactly these things
-/// about a recipient and nothing else (section 3.5.1) - deliberately so, so the
+/// about a recipient and nothing else - deliberately so, so the
 /// whole record can be sent. No SSN, no address, no consent record.
 /// </summary>
 public record PayeeNotice(

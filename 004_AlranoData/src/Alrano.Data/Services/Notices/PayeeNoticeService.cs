@@ -4,7 +4,7 @@ namespace Alrano.Data.Services;
 
 /// <summary>
 /// Raised when the notice cannot be delivered AT ALL, not when one payee fails.
-/// Section 3.5.3: a failure on one payee is recorded against that payee and the
+/// A failure on one payee is recorded against that payee and the
 /// rest go - it does not stop the run. This is for the case where the run cannot
 /// start, which is one of two things: the model is not serving (an infrastructure
 /// problem, not a bad email address), or the form pack is not installed (nothing
