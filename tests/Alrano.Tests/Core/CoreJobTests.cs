@@ -8,6 +8,7 @@ using Alrano.Core.Iris.Ats;
 using Alrano.Core.Iris.Portal;
 using Alrano.Core.TinMatching;
 using Alrano.Core.Validation;
+using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 
 namespace Alrano.Tests.Core;
@@ -100,6 +101,8 @@ public class CoreJobTests
         Assert.Equal("%PDF"u8.ToArray(), pdf[..4]);
         using var document = PdfReader.Open(new MemoryStream(pdf), PdfDocumentOpenMode.Import);
         Assert.Equal(2, document.PageCount);
+        var fonts = document.Internals.GetAllObjects().OfType<PdfDictionary>().Select(d => d.Elements.GetName("/BaseFont"));
+        Assert.Contains(fonts, name => name.EndsWith("Bold"));
         Assert.Throws<ArgumentException>(() => new StatementPdfRenderer().Render([], Payer(), FormType.Form1099NEC, 2025));
     }
 

@@ -108,9 +108,9 @@ public class StatementPdfRenderer
     {
         _caption = new XFont("statement-regular", CaptionSize);
         _value = new XFont("statement-regular", ValueSize);
-        _valueBold = new XFont("statement-bold", ValueSize);
+        _valueBold = new XFont("statement-bold", ValueSize, XFontStyleEx.Bold);
         _small = new XFont("statement-regular", SmallSize);
-        _smallBold = new XFont("statement-bold", SmallSize);
+        _smallBold = new XFont("statement-bold", SmallSize, XFontStyleEx.Bold);
     }
 
     private void DrawStatement(
@@ -196,7 +196,7 @@ public class StatementPdfRenderer
 
         double rightCenter = Margin + payerWidth + 93;
         Centered(gfx, "OMB No. " + FormBoxLayout.OmbNumber(formType), _caption, rightCenter, y + 9);
-        Centered(gfx, taxYear.ToString(), new XFont("statement-bold", 19), rightCenter, y + 30);
+        Centered(gfx, taxYear.ToString(), new XFont("statement-bold", 19, XFontStyleEx.Bold), rightCenter, y + 30);
         Centered(gfx, "Form " + FormBoxLayout.FormNumber(formType), _valueBold, rightCenter, y + 44);
         var titleBottom = CenteredWrapped(gfx, FormBoxLayout.FormTitle(formType), _caption, rightCenter, y + 54, 178);
         Centered(gfx, RecipientStatementText.CopyLabel(copy), _smallBold, rightCenter, Math.Max(y + 70, titleBottom + 8));
