@@ -8,7 +8,7 @@ public class IrisPortalCsvWriter
 {
     // A batch too large to take in one piece is written as several files
     // instead, split at row boundaries. Each file carries its own header row.
-    private const int MaxRowsPerFile = 250;
+    private const int MaxRowsPerFile = IrisPortalCsvColumns.MaxRecordsPerFile;
 
     // The portal's bulk upload has no column saying whether a row corrects an
     // accepted return, so a batch holding corrections is refused here rather
