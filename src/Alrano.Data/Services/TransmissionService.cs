@@ -162,7 +162,16 @@ public class TransmissionService
         await _db.SaveChangesAsync(cancellationToken); // The UTID must outlive a crash mid-request.
         await ChargeForFilingAsync(transmission, batch, cancellationToken); // Cancellable.
 
-        var result = await _transport.TransmitAsync(payload, uniqueTransmissionId, cancellationToken);
+        IrisTransmitResult result;
+        try
+        {
+            result = await _transport.TransmitAsync(payload, uniqueTransmissionId, cancellationToken);
+        }
+        catch (Exception e) when (!cancellationToken.IsCancellationRequested)
+        {
+            // A transport that throws has no receipt to poll for, so it is recorded as the failure it is.
+            result = IrisTransmitResult.Failure(e.Message, null);
+        }
 
         transmission.SentUtc = DateTimeOffset.UtcNow;
 

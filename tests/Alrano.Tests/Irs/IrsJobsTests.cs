@@ -174,6 +174,21 @@ public sealed class IrsJobsTests : IClassFixture<IrsStandIn>, IDisposable
     }
 
     [Fact]
+    public async Task A_transport_that_throws_leaves_the_batch_ready_to_send_again_and_refunds()
+    {
+        using var key = RSA.Create();
+        key.ImportFromPem(_irs.PrivateKeyPem);
+        var service = Transmissions(_irs.Options(key.ExportSubjectPublicKeyInfoPem())); // the public half, which cannot sign
+        var batch = await SeedBatchAsync(Harbor);
+
+        var transmission = await service.TransmitAsync(batch.Id);
+
+        Assert.Equal(TransmissionStatus.Failed, transmission.Status);
+        Assert.Equal(BatchStatus.ReadyToFile, batch.Status);
+        Assert.Equal(10, await _billing.BalanceAsync(BillingMeter.Filing));
+    }
+
+    [Fact]
     public async Task The_schema_check_passes_a_built_document_and_names_what_breaks_one()
     {
         var options = _irs.Options();
